@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GalleryItemButton : UIButton
+{	
+	public GalleryScrollDataCellItem m_CellItem;
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class StaticBead : Bead
+{
+	public override void RemoveTrayCustomizations()
+	{
+		base.RemoveTrayCustomizations();
+		foreach( Transform t in this.gameObject.GetComponentsInChildren<Transform>() )
+		{
+			if( t.gameObject.name.Contains( "StarIcon" ) )
+			{
+				Destroy( t.gameObject );
+				break;
+			}
+		}
+		
+		PulseObject pulse = this.gameObject.GetComponent<PulseObject>();
+		if( null != pulse )
+		{
+			pulse.StopPulse(false);
+		}
+	}
+	
+	public override void Clone(ref Bead newBead)
+	{
+		base.Clone (ref newBead);
+		
+		PulseObject pulseFrom = newBead.GetComponent<PulseObject>();
+		PulseObject pulseTo = this.gameObject.GetComponent<PulseObject>();
+		if( null != pulseFrom && null != pulseTo )
+		{
+			pulseTo.Clone( ref pulseFrom );
+		}
+	}
+}

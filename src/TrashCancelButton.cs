@@ -1,0 +1,10 @@
+public class TrashCancelButton : CancelButton
+{
+
+    public override void OnButtonFire()
+    {
+        base.OnButtonFire();
+
+        Telemetry.InGameTrash_Button("Cancel");
+    }
+}
