@@ -66,6 +66,7 @@ public abstract class BaseCreationItemManager
         public int m_FullResHeight;
         public int m_ThumbnailWidth;
         public int m_ThumbnailHeight;
+        public Color m_BackgroundColor;
     }
 
 	public static IEnumerator RenderItemEndOfFrame(RenderParameters renderParameters, RenderCallback callback)
@@ -80,7 +81,7 @@ public abstract class BaseCreationItemManager
         Camera camera = camObj.AddComponent<Camera>();
         camera.enabled = false;
         camera.clearFlags = CameraClearFlags.SolidColor;
-        camera.backgroundColor = transparentBlack;
+        camera.backgroundColor = renderParameters.m_BackgroundColor;
         camera.orthographic = true;
         camera.orthographicSize = (float) renderParameters.m_FullResObjectHeight * 0.5f;
         camera.aspect = (float) renderParameters.m_FullResObjectHeight / (float) renderParameters.m_FullResObjectWidth;

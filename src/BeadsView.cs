@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using TelraTia.Extensions;
-using GameConstants;
-using GameConstants.Telemetry;
+using static GameConstants;
 
 public class BeadsView : BaseActivityView
 {
@@ -461,7 +460,7 @@ public class BeadsView : BaseActivityView
 				Telemetry.InGameResult_BeadCreator();
 
 				// 'Create beads' tapped
-				FlowManager.Instance.TriggerAction(GameActions.GO_TO_BEAD_MAKER);
+				FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_BEAD_MAKER);
 			}
 		}
 
@@ -548,7 +547,7 @@ public class BeadsView : BaseActivityView
 	{
 		if (PersistantObjetManager.Instance.ActivityType == eActivityType.BRACELET)
 		{
-			FlowManager.Instance.TriggerAction(GameActions.GO_TO_RENDER_VIEW);
+			FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_JEWELRY_RENDER);
 		}
 		else
 		{
@@ -635,7 +634,7 @@ public class BeadsView : BaseActivityView
 			}
 		}
 		// Bead slide started
-		else if (necklaceEvent == NecklaceController.eNecklaceEvents.SLIDED)
+		else if (necklaceEvent == NecklaceController.eNecklaceEvents.SLIDE_STARTED)
 		{
 			if (null != m_BeadSlidingCoroutine)
 			{
@@ -694,6 +693,7 @@ public class BeadsView : BaseActivityView
 		}
 	}
 
+	private void PlayNextStepVO() { PlayNextStepVO(false); }
 	private void PlayNextStepVO(bool isNecklaceFull = false)
 	{
 		m_NextStepVOInterval++;
@@ -750,7 +750,7 @@ public class BeadsView : BaseActivityView
 	private void CheckNextButtonState(NecklaceController.eNecklaceEvents necklaceEvent)
 	{
 		if (necklaceEvent == NecklaceController.eNecklaceEvents.NEW ||
-			necklaceEvent == NecklaceController.eNecklaceEvents.SLIDED)
+			necklaceEvent == NecklaceController.eNecklaceEvents.SLIDE_STARTED)
 		{
 			PersistantObjetManager.Instance.UI.m_NextButton.gameObject.SetActive(true);
 			PersistantObjetManager.Instance.UI.PulseNextButton();
@@ -1026,7 +1026,7 @@ public class BeadsView : BaseActivityView
 					{
 						// Limit reached - Show popup!
 						string message = LocalizationManager.Instance.GetLocalizedString(BEADS_TRAY_FULL_LOC_KEY);
-						GenericFunctions.ShowMessageBox(message, MessageBoxPopup.eMessageBoxType.Ok, GameActions.GO_TO_MESSAGE_BOX_POPUP);
+						GenericFunctions.ShowMessageBox(message, MessageBoxPopup.eMessageBoxType.Ok, GameConstants.FLOW_ACTION_GO_TO_MESSAGE_BOX_POPUP);
 					}
 					else
 					{
@@ -1038,7 +1038,7 @@ public class BeadsView : BaseActivityView
 						parameters.Add("BeadMakerShowChallengePopup", subject == m_ChallengeTab);
 
 						// Go to bead maker scene
-						FlowManager.Instance.TriggerAction(GameActions.GO_TO_BEAD_MAKER, parameters);
+						FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_BEAD_MAKER, parameters);
 					}
 				}
 			}

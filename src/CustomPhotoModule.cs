@@ -90,6 +90,7 @@ public class CustomPhotoModule : PhotoModule
         if(m_InactivityVOTimer.IsDone)
         {
             VOController.Instance.PlayVO(new VOController.sVOInfo("In-game-Phototaking/EvmevanJP_Game_PhotoTakingDetails", _IsQueueable: false));
+            m_InactivityVOTimer.Start();
         }
     }
 

@@ -57,7 +57,7 @@ public class GalleryPhotoView : View
 			m_Photo.transform.localScale = scale;
 		}
 		
-		m_Restrictions = FlowManager.Instance.CurrentView.Key == "KID_GALLERY_PHOTO_VIEW"? GameConstants.eRestrictionType.KINDERGARDEN : GameConstants.eRestrictionType.PARENTS;
+		m_Restrictions = FlowManager.Instance.CurrentView.Key == "KID_GALLERY_PHOTO_VIEW"? GameConstants.eRestrictionType.KIDS : GameConstants.eRestrictionType.PARENTS;
 		
 		if(m_Restrictions == GameConstants.eRestrictionType.PARENTS)
 		{

@@ -214,7 +214,7 @@ public class NecklaceController : SubjectObserver
 
                         SendNecklaceState();
                     }
-                    else if (state == Bead.eBeadState.DROPPED)
+                    else if (state == Bead.eBeadState.IDLE)
                     {
                         if (necklace.IsInSafeZone(bead.transform.position))
                         {
@@ -239,7 +239,7 @@ public class NecklaceController : SubjectObserver
                         }
                     }
 
-                    if (state == Bead.eBeadState.DROPPED)
+                    if (state == Bead.eBeadState.IDLE)
                     {
                         // Are we out of bounds of all necklaces? Remove if so
                         bool inSomeNeckSafeZone = false;
@@ -271,7 +271,7 @@ public class NecklaceController : SubjectObserver
             {
                 Necklace.eBeadSlide state = (Necklace.eBeadSlide)args;
 
-                if (state == Necklace.eBeadSlide.STARTING)
+                if (state == Necklace.eBeadSlide.STARTED)
                 {
                     NotifyObservers(eNecklaceEvents.SLIDE_STARTED);
                 }
@@ -288,7 +288,7 @@ public class NecklaceController : SubjectObserver
             }
             else if (args is Necklace.eBeadEvents)
             {
-                if (((Necklace.eBeadEvents)args) == Necklace.eBeadEvents.REMOVED)
+                if (((Necklace.eBeadEvents)args) == Necklace.eBeadEvents.DELETED)
                 {
                     NotifyObservers (eNecklaceEvents.DELETED);
                 }

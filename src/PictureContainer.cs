@@ -33,7 +33,7 @@ public class PictureContainer : MonoBehaviour {
         m_PictureContainerCollider = null;
     }
     
-    public void SetTexture(Texture2D texture, bool fromCamera, bool deletePreviousTexture = true) 
+    public void SetTexture(Texture2D texture, bool fromCamera = false, bool deletePreviousTexture = true) 
     {
         // Reset orientation
         if(!m_IsPortrait)

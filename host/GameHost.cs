@@ -1,0 +1,245 @@
+// The host: plays the engine's part. It builds the placeholder scenes (Scenes), puts the start object into the
+// first scene, runs frames at a fixed step and stands in for the touch screen, one command a line.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class GameHost
+{
+	//*************//
+	// Variables
+	//*************//
+	#region Variables
+
+	private const int DRAG_STEPS = 10;
+	private static bool m_ScenesBuilt = false;
+
+	#endregion
+
+	//*************//
+	// Start
+	//*************//
+	#region Start
+
+	// A new run of the game, as a new start of the app: the game's static state is reset, the scene emptied,
+	// the placeholder scenes registered once, then the start object is put into the first scene.
+	public static void Start(string dataPath = null, string photoLibraryPath = null)
+	{
+		Engine.Reset();
+		ResetGameStatics();
+		if (dataPath != null)
+		{
+			Application.SetPersistentDataPath(dataPath);
+		}
+		if (photoLibraryPath != null)
+		{
+			SharingManager.PhotoLibraryPath = photoLibraryPath;
+		}
+		if (!m_ScenesBuilt)
+		{
+			Scenes.Build();
+			m_ScenesBuilt = true;
+		}
+		new GameObject("Start").AddComponent<GameStart>();
+		Step();
+	}
+
+	// Static fields named m_* of the game's assembly hold the state of one run (singletons, flags): a new start resets them.
+	private static void ResetGameStatics()
+	{
+		foreach (Type type in typeof(GameStart).Assembly.GetTypes())
+		{
+			if (type.IsGenericTypeDefinition)
+			{
+				continue;
+			}
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (field.Name.StartsWith("m_") && !field.IsInitOnly && !field.IsLiteral)
+				{
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+				}
+			}
+		}
+	}
+
+	#endregion
+
+	//*************//
+	// Frames
+	//*************//
+	#region Frames
+
+	public static void Step(int frames = 1)
+	{
+		for (int i = 0; i < frames; ++i)
+		{
+			Engine.Step();
+		}
+	}
+
+	public static void Wait(float seconds)
+	{
+		Step(Mathf.Max(1, Mathf.CeilToInt(seconds / Engine.TimeStep)));
+	}
+
+	#endregion
+
+	//*************//
+	// Touch screen
+	//*************//
+	#region Touch screen
+
+	// The active objects with a collider, front-most first.
+	public static List<Collider> Touchables()
+	{
+		return Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>()
+			.Where(c => c.enabled && c.gameObject.activeInHierarchy)
+			.OrderBy(c => c.bounds.center.z).ToList();
+	}
+
+	// The active object of that name (with a collider first), or null.
+	public static GameObject Find(string name)
+	{
+		Collider touchable = Touchables().FirstOrDefault(c => c.name == name);
+		return touchable != null ? touchable.gameObject : GameObject.Find(name);
+	}
+
+	public static Vector3 ScreenPosition(GameObject target)
+	{
+		Collider collider = target.GetComponent<Collider>();
+		Vector3 world = collider != null ? collider.bounds.center : target.transform.position;
+		return CameraManager.Instance.MainCamera.WorldToScreenPoint(world);
+	}
+
+	public static void Tap(string name)
+	{
+		Vector3 position = ScreenPosition(Require(name));
+		Input.SetPointer(position, true);
+		Step();
+		Input.SetPointer(position, false);
+		Step();
+	}
+
+	public static void Drag(string name, Vector3 to)
+	{
+		Vector3 from = ScreenPosition(Require(name));
+		Input.SetPointer(from, true);
+		Step();
+		for (int i = 1; i <= DRAG_STEPS; ++i)
+		{
+			Input.SetPointer(Vector3.Lerp(from, to, (float)i / DRAG_STEPS), true);
+			Step();
+		}
+		Input.SetPointer(to, false);
+		Step();
+	}
+
+	public static void Drag(string name, string targetName)
+	{
+		Drag(name, ScreenPosition(Require(targetName)));
+	}
+
+	public static void PressEscape()
+	{
+		Input.PressKey(KeyCode.Escape);
+		Step();
+	}
+
+	private static GameObject Require(string name)
+	{
+		GameObject found = Find(name);
+		if (found == null)
+		{
+			throw new ArgumentException("nothing named " + name + " on screen");
+		}
+		return found;
+	}
+
+	// What is on screen: the open view and the touchable objects with their screen positions.
+	public static string Look()
+	{
+		View view = FlowManager.IsInstanceNull ? null : FlowManager.Instance.CurrentView;
+		List<string> lines = new List<string>() { "view: " + (view != null ? view.Key : "-") };
+		foreach (Collider collider in Touchables())
+		{
+			Vector3 position = ScreenPosition(collider.gameObject);
+			lines.Add(string.Format("  {0} ({1:0}, {2:0})", collider.name, position.x, position.y));
+		}
+		return string.Join(Environment.NewLine, lines);
+	}
+
+	#endregion
+
+	//*************//
+	// Commands
+	//*************//
+	#region Commands
+
+	// One command: tap NAME | drag NAME to NAME | drag NAME to X Y | wait SECONDS | key escape | look | quit.
+	// Returns false on quit.
+	public static bool Execute(string line)
+	{
+		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+		{
+			return true;
+		}
+		switch (words[0])
+		{
+			case "tap":
+				Tap(words[1]);
+				break;
+			case "drag":
+				if (words.Length == 5)
+				{
+					Drag(words[1], new Vector3(float.Parse(words[3]), float.Parse(words[4]), 0f));
+				}
+				else
+				{
+					Drag(words[1], words[3]);
+				}
+				break;
+			case "wait":
+				Wait(float.Parse(words[1]));
+				break;
+			case "key":
+				PressEscape();
+				break;
+			case "look":
+				Console.WriteLine(Look());
+				break;
+			case "quit":
+				return false;
+			default:
+				Console.WriteLine("commands: tap NAME | drag NAME to NAME | drag NAME to X Y | wait SECONDS | key escape | look | quit");
+				break;
+		}
+		return true;
+	}
+
+	public static void Run(TextReader input)
+	{
+		string line;
+		while ((line = input.ReadLine()) != null)
+		{
+			try
+			{
+				if (!Execute(line))
+				{
+					return;
+				}
+			}
+			catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException)
+			{
+				Console.WriteLine(e.Message);
+			}
+		}
+	}
+
+	#endregion
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// The bead shown in the challenge popup (ChallengeIcon).
+public class PreviewBead : MonoBehaviour
+{
+}

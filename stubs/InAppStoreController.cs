@@ -1,0 +1,23 @@
+// Stand-in for the studio's store controller (InAppStoreController): tells whether the user bought anything
+// from the billing stand-in (InAppStore).
+public class InAppStoreController
+{
+	private static InAppStoreController m_Instance = null;
+
+	public static InAppStoreController Instance
+	{
+		get { if (m_Instance == null) { m_Instance = new InAppStoreController(); } return m_Instance; }
+	}
+
+	public bool HasUserPurchasedProducts()
+	{
+		foreach (PackDefinitionData pack in GameConstants.PAID_PACKS)
+		{
+			if (InAppStore.Instance.IsProductUnlocked(pack.ToString()))
+			{
+				return true;
+			}
+		}
+		return InAppStore.Instance.IsProductUnlocked(GameConstants.ALL_PACKS);
+	}
+}

@@ -1,0 +1,59 @@
+// Base of the game's tests: each test is a new run of the game in the host, in-process, with its own saved-data
+// and photo-library folders; the log lines are kept; no game code may have thrown.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+	protected readonly string m_DataPath = Path.Combine(Path.GetTempPath(), "ejp-test-" + Guid.NewGuid().ToString("N"));
+	protected readonly List<string> m_Log = new List<string>();
+
+	protected GameTest()
+	{
+		Debug.Logged = line => m_Log.Add(line);
+		InAppStore.Instance.TestClearPurchases();
+	}
+
+	// Starts the game and runs until the main menu is open (the intro movie ends by itself).
+	protected void StartToMainMenu()
+	{
+		GameHost.Start(m_DataPath, Path.Combine(m_DataPath, "PhotoLibrary"));
+		WaitForView("MAIN_MENU", 10f);
+	}
+
+	protected string CurrentKey
+	{
+		get { View view = FlowManager.Instance.CurrentView; return view != null ? view.Key : null; }
+	}
+
+	protected void WaitForView(string key, float seconds = 5f)
+	{
+		for (float t = 0f; t < seconds && (CurrentKey != key || FlowManager.Instance.CurrentView.State != View.eStateId.OPENED); t += Engine.TimeStep)
+		{
+			GameHost.Step();
+		}
+		Assert.Equal(key, CurrentKey);
+	}
+
+	protected bool Logged(string text)
+	{
+		return m_Log.Any(line => line.Contains(text));
+	}
+
+	public void Dispose()
+	{
+		Assert.Empty(Engine.Exceptions);
+		Engine.Reset();
+		Debug.Logged = Console.WriteLine;
+		if (Directory.Exists(m_DataPath))
+		{
+			Directory.Delete(m_DataPath, true);
+		}
+	}
+}
