@@ -65,6 +65,9 @@ public static class GameHost
 				}
 			}
 		}
+		// The finalizers of the last run's singletons (RewardItemManager's clears m_Instance) run now, not in this run
+		GC.Collect();
+		GC.WaitForPendingFinalizers();
 	}
 
 	#endregion
@@ -79,6 +82,20 @@ public static class GameHost
 		for (int i = 0; i < frames; ++i)
 		{
 			Engine.Step();
+		}
+	}
+
+	// Runs frames until a screen waits for the player: a view open and no movie playing (at most maxSeconds).
+	public static void WaitForScreen(float maxSeconds = 30f)
+	{
+		for (float t = 0f; t < maxSeconds; t += Engine.TimeStep)
+		{
+			View view = FlowManager.Instance.CurrentView;
+			if (view != null && view.State == View.eStateId.OPENED && Object.FindObjectsOfType(typeof(NativeMoviePlayer)).Length == 0)
+			{
+				return;
+			}
+			Step();
 		}
 	}
 
@@ -160,7 +177,7 @@ public static class GameHost
 		return found;
 	}
 
-	// What is on screen: the open view and the touchable objects with their screen positions.
+	// What is on screen: the open view and the touchable objects on the screen with their screen positions.
 	public static string Look()
 	{
 		View view = FlowManager.IsInstanceNull ? null : FlowManager.Instance.CurrentView;
@@ -168,6 +185,10 @@ public static class GameHost
 		foreach (Collider collider in Touchables())
 		{
 			Vector3 position = ScreenPosition(collider.gameObject);
+			if (position.x < 0f || position.x > Screen.width || position.y < 0f || position.y > Screen.height)
+			{
+				continue;
+			}
 			lines.Add(string.Format("  {0} ({1:0}, {2:0})", collider.name, position.x, position.y));
 		}
 		return string.Join(Environment.NewLine, lines);

@@ -1,4 +1,4 @@
-// Starts the game in the host. Settings: EJP_DATA_PATH (saved data), EJP_PHOTO_LIBRARY (the device's photo library),
+// Starts the game in the host and runs it until its first screen (after the intro movie) waits for the player. Settings: EJP_DATA_PATH (saved data), EJP_PHOTO_LIBRARY (the device's photo library),
 // or the arguments --data PATH and --photos PATH; the other stand-ins' settings are read from the environment.
 using System;
 
@@ -20,6 +20,7 @@ public static class Program
 			}
 		}
 		GameHost.Start(dataPath, photoLibraryPath);
+		GameHost.WaitForScreen();
 		GameHost.Run(Console.In);
 	}
 }

@@ -451,8 +451,6 @@ public class BeadsView : BaseActivityView
 
 				beadToCreate.RegisterObserver(PersistantObjetManager.Instance.NecklaceController);
 				beadToCreate.IsEnabled = true;
-
-				PlayBeadAddedFeedbackVO();
 			}
 			else if (itemContainer.m_ItemId.Contains(CREATE_BEADS_BUTTON_SCROLL_ITEM_ID))
 			{

@@ -90,12 +90,13 @@ public class MainMenuPayoff : Observer
 	{
 		if (m_IsPayoffPlaying)
 		{
+			bool hasNewRewards = RewardItemManager.Instance.NewMainMenuRewardedItems.Count > 0;
 			FinishSequence();
 			AnimatedRewards();
 			if (RewardItemManager.Instance.AllItemsRewarded)
 			{
 				// If the player has completed the game, show confetti after the animated reward items shimmer/glow.
-				if (RewardItemManager.Instance.NewMainMenuRewardedItems.Count > 0)
+				if (hasNewRewards)
 				{
 					InstantiateConfetti(CONFETTI_PREFAB);
 					ConfettiPayoff();
