@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // A button that triggers a flow action when fired
 public class ActionUIButton : UIButton
 {

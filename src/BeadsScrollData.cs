@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // The beads tray's data (stock beads, rewards and the player's custom beads), built by BeadsView.LoadScrollData.
 public class BeadsScrollData : ScrollData
 {

@@ -3,7 +3,6 @@ public class ButtonComponent
 	// The states a button notifies to its observers
 	public enum ButtonState
 	{
-		Idle = 0,
 		Down = 1,
 		Up = 2,
 		Cancel = 3,

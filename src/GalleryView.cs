@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // A view of the photo album (CustomGalleryView)
 public class GalleryView : View
 {

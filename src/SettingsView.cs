@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // The settings screen, opened from the main menu; its back button returns to it.
 public class SettingsView : View
 {

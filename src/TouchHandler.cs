@@ -6,9 +6,6 @@ public class TouchHandler
 	// Higher values are asked first
 	public enum Priority
 	{
-		Interface1,
-		Interface2,
-		Interface3,
 		Interface4,
 		Interface5,
 		Interface6,

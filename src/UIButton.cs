@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // A touchable button: notifies its observers of a ButtonComponent.ButtonState on each step of a press
 public class UIButton : Subject, ITouchable
 {

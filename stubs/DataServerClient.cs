@@ -34,6 +34,6 @@ public class DataServerClient
 // The answer of the data server (never sent by this stand-in).
 public class DataServerRequest
 {
-	public bool DidError { get; set; }
-	public string Data { get; set; }
+	public bool DidError { get; }
+	public string Data { get; }
 }

@@ -12,7 +12,6 @@ public class InAppStore
 	// A product sold by the store; a bundle lists the products it unlocks.
 	public class Product
 	{
-		public string Name;
 		public List<string> ProductNamesToUnlock = new List<string>();
 	}
 
@@ -34,7 +33,6 @@ public class InAppStore
 	public void RegisterProduct(string productName, List<string> productNamesToUnlock = null)
 	{
 		Product product = new Product();
-		product.Name = productName;
 		if (productNamesToUnlock != null)
 		{
 			product.ProductNamesToUnlock.AddRange(productNamesToUnlock);

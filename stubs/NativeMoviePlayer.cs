@@ -17,7 +17,7 @@ public class NativeMoviePlayer : MonoBehaviour
 	}
 
 	public static eAudioFileType AudioFileType { get; set; }
-	public static float MovieLength { get; set; } = float.Parse(System.Environment.GetEnvironmentVariable("EJP_MOVIE_LENGTH") ?? "3", System.Globalization.CultureInfo.InvariantCulture);
+	public static float MovieLength { get; } = float.Parse(System.Environment.GetEnvironmentVariable("EJP_MOVIE_LENGTH") ?? "3", System.Globalization.CultureInfo.InvariantCulture);
 
 	private string m_BackActionTrigger;
 	private bool m_UseSkipButton;

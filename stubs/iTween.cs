@@ -13,7 +13,6 @@ public class iTween : MonoBehaviour
 
 	public enum LoopType
 	{
-		none,
 		pingPong
 	}
 

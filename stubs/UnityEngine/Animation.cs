@@ -17,8 +17,6 @@ namespace UnityEngine
 		private float m_Length;
 		internal List<AnimationEvent> m_Events = new List<AnimationEvent>();
 
-		public AnimationClip() { }
-
 		// Stand-in only: a clip of that name and length (seconds).
 		public AnimationClip(string name, float length)
 		{
@@ -145,7 +143,7 @@ namespace UnityEngine
 			{
 				if (evt.time >= from && (evt.time < to || (end && evt.time <= current.length)) && !m_Destroyed)
 				{
-					gameObject.SendMessage(evt.functionName, null, SendMessageOptions.RequireReceiver);
+					gameObject.SendMessage(evt.functionName);
 				}
 			}
 		}

@@ -36,7 +36,7 @@ namespace UnityEngine
 	{
 		public static int width { get { return 768; } }
 		public static int height { get { return 1024; } }
-		public static bool autorotateToPortrait { get; set; } = true;
-		public static bool autorotateToPortraitUpsideDown { get; set; } = true;
+		public static bool autorotateToPortrait { get; } = true;
+		public static bool autorotateToPortraitUpsideDown { get; } = true;
 	}
 }

@@ -47,17 +47,15 @@ namespace UnityEngine
 	public class BoxCollider2D : Collider2D
 	{
 		private Vector2 m_Size = Vector2.one;
-		private Vector2 m_Center = Vector2.zero;
 
 		public Vector2 size { get { return m_Size; } set { m_Size = value; } }
-		public Vector2 center { get { return m_Center; } set { m_Center = value; } }
 
-		internal override Bounds LocalBounds() { return transform.WorldBounds(m_Center, new Vector3(m_Size.x, m_Size.y, 0f)); }
+		internal override Bounds LocalBounds() { return transform.WorldBounds(Vector3.zero, new Vector3(m_Size.x, m_Size.y, 0f)); }
 
 		internal override bool Overlaps(Vector2 point)
 		{
 			Vector3 local = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z));
-			return Mathf.Abs(local.x - m_Center.x) <= m_Size.x * 0.5f && Mathf.Abs(local.y - m_Center.y) <= m_Size.y * 0.5f;
+			return Mathf.Abs(local.x) <= m_Size.x * 0.5f && Mathf.Abs(local.y) <= m_Size.y * 0.5f;
 		}
 	}
 }

@@ -17,15 +17,8 @@ namespace UnityEngine
 		public Animation animation { get { return m_GameObject.GetComponent<Animation>(); } }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
+		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			m_GameObject.SendMessage(methodName, value, options);
-		}
 
 		// Destroy(component): the component alone (a Transform goes only with its GameObject).
 		internal override void DestroyNow()

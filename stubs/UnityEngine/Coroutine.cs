@@ -8,22 +8,18 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float m_Seconds;
 
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
+	public sealed class WaitForEndOfFrame
 	{
 	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		//*************//
 		// Variables
@@ -32,7 +28,6 @@ namespace UnityEngine
 		private enum eWait { FRAME, SECONDS, END_OF_FRAME, COROUTINE }
 
 		internal MonoBehaviour m_Owner;
-		internal IEnumerator m_Routine;
 		internal string m_MethodName;
 		internal bool m_Done;
 		private Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
@@ -53,7 +48,6 @@ namespace UnityEngine
 			}
 			Coroutine coroutine = new Coroutine();
 			coroutine.m_Owner = owner;
-			coroutine.m_Routine = routine;
 			coroutine.m_MethodName = methodName;
 			coroutine.m_Stack.Push(routine);
 			Engine.m_Coroutines.Add(coroutine);

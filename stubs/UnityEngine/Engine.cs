@@ -96,23 +96,6 @@ namespace UnityEngine
 			Exceptions.Clear();
 		}
 
-		// The application goes to the background (true) or comes back (false): OnApplicationFocus and
-		// OnApplicationPause on every running script, in the order a device sends them.
-		public static void SetApplicationPaused(bool paused)
-		{
-			string[] messages = paused ? new[] { "OnApplicationFocus", "OnApplicationPause" } : new[] { "OnApplicationPause", "OnApplicationFocus" };
-			foreach (string message in messages)
-			{
-				foreach (MonoBehaviour behaviour in m_Behaviours.ToArray())
-				{
-					if (behaviour.IsRunning)
-					{
-						Call(behaviour, message, message == "OnApplicationPause" ? paused : !paused);
-					}
-				}
-			}
-		}
-
 		private static void CallRunning(string message)
 		{
 			foreach (MonoBehaviour behaviour in m_Behaviours.ToArray())
@@ -172,12 +155,12 @@ namespace UnityEngine
 		}
 
 		// A lifecycle message (Start may be a coroutine).
-		internal static void Call(MonoBehaviour target, string message, params object[] args)
+		internal static void Call(MonoBehaviour target, string message)
 		{
-			MethodInfo method = FindMethod(target.GetType(), message, args.Length);
+			MethodInfo method = FindMethod(target.GetType(), message, 0);
 			if (method != null)
 			{
-				object result = Invoke(target, method, args);
+				object result = Invoke(target, method, null);
 				if (result is IEnumerator)
 				{
 					target.StartCoroutine((IEnumerator)result);

@@ -6,12 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions
-	{
-		RequireReceiver = 0,
-		DontRequireReceiver = 1,
-	}
-
 	public sealed class GameObject : Object
 	{
 		//*************//
@@ -28,22 +22,12 @@ namespace UnityEngine
 		internal bool m_Live;
 		#endregion
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, Engine.AssetMode)
 		{
 			if (!m_Asset)
 			{
 				m_Roots.Add(this);
 				m_Live = true;
-			}
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type type in components)
-			{
-				AddComponent(type);
 			}
 		}
 
@@ -182,23 +166,10 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			foreach (Component component in m_Components)
-			{
-				if (component is T)
-				{
-					list.Add((T)(object)component);
-				}
-			}
-			return list.ToArray();
-		}
-
 		// Depth first, this object first; inactive objects only when asked.
-		public T GetComponentInChildren<T>(bool includeInactive = false)
+		public T GetComponentInChildren<T>()
 		{
-			T[] found = GetComponentsInChildren<T>(includeInactive);
+			T[] found = GetComponentsInChildren<T>(false);
 			return found.Length > 0 ? found[0] : default(T);
 		}
 
@@ -259,7 +230,7 @@ namespace UnityEngine
 		#region Messages
 		// Calls the method of that name (private too) on every MonoBehaviour of this object, as Unity does; not on an
 		// inactive object.
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value = null)
 		{
 			bool received = false;
 			if (activeInHierarchy)
@@ -272,7 +243,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
+			if (!received)
 			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
 			}

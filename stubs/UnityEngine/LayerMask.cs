@@ -5,8 +5,6 @@ namespace UnityEngine
 	{
 		private static readonly string[] LAYERS = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "GUI", "RenderJewelry" };
 
-		public int value;
-
 		// The layer of that name, -1 when there is none.
 		public static int NameToLayer(string layerName)
 		{

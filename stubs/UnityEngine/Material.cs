@@ -54,8 +54,6 @@ namespace UnityEngine
 		public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
 		public Color color { get { return GetColor(COLOR); } set { SetColor(COLOR, value); } }
 		public Texture mainTexture { get { return GetTexture(MAIN_TEXTURE); } set { SetTexture(MAIN_TEXTURE, value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale(MAIN_TEXTURE); } set { SetTextureScale(MAIN_TEXTURE, value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset(MAIN_TEXTURE); } set { SetTextureOffset(MAIN_TEXTURE, value); } }
 
 		// Every material here has a colour and a main texture, as the game's sprite shaders do.
 		public bool HasProperty(string propertyName) { return propertyName == COLOR || propertyName == MAIN_TEXTURE || m_Properties.ContainsKey(propertyName); }
@@ -63,13 +61,10 @@ namespace UnityEngine
 		public void SetColor(string propertyName, Color color) { m_Properties[propertyName] = color; }
 		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
 		public void SetFloat(string propertyName, float value) { m_Properties[propertyName] = value; }
-		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
 		public void SetTexture(string propertyName, Texture texture) { m_Properties[propertyName] = texture; }
 		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_Properties[propertyName + SCALE] = scale; }
-		public Vector2 GetTextureScale(string propertyName) { return Get(propertyName + SCALE, Vector2.one); }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Properties[propertyName + OFFSET] = offset; }
-		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + OFFSET, Vector2.zero); }
 
 		private T Get<T>(string key, T defaultValue)
 		{

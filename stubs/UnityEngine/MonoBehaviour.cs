@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.MonoBehaviour (Unity 4 API): the base of the game's scripts. The engine calls its
 // messages by name (private too, the most-derived declaration): Awake, OnEnable, Start, Update, LateUpdate,
-// OnDisable, OnDestroy, OnApplicationPause, OnApplicationFocus; see Engine. Coroutines run in Engine.Step.
+// OnDisable, OnDestroy; see Engine. Coroutines run in Engine.Step.
 using System;
 using System.Collections;
 using System.Reflection;
@@ -74,16 +74,16 @@ namespace UnityEngine
 			return Coroutine.Start(this, routine, null);
 		}
 
-		// The method of that name returning an IEnumerator (private too), with its argument if given.
-		public Coroutine StartCoroutine(string methodName, object value = null)
+		// The method of that name returning an IEnumerator (private too).
+		public Coroutine StartCoroutine(string methodName)
 		{
-			MethodInfo method = Engine.FindMethod(GetType(), methodName, value == null ? 0 : 1);
+			MethodInfo method = Engine.FindMethod(GetType(), methodName, 0);
 			if (method == null)
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started! (" + name + ")");
 				return null;
 			}
-			IEnumerator routine = (IEnumerator)method.Invoke(this, value == null ? null : new object[] { value });
+			IEnumerator routine = (IEnumerator)method.Invoke(this, null);
 			return Coroutine.Start(this, routine, methodName);
 		}
 
@@ -93,17 +93,6 @@ namespace UnityEngine
 			foreach (Coroutine coroutine in Engine.m_Coroutines)
 			{
 				if ((object)coroutine.m_Owner == this && coroutine.m_MethodName == methodName)
-				{
-					coroutine.Stop();
-				}
-			}
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine coroutine in Engine.m_Coroutines)
-			{
-				if ((object)coroutine.m_Owner == this && coroutine.m_Routine == routine)
 				{
 					coroutine.Stop();
 				}

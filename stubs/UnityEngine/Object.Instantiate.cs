@@ -20,20 +20,15 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			return Clone(original, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Clone(original, true, position, rotation);
+			return Clone(original);
 		}
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Clone(original, false, Vector3.zero, Quaternion.identity);
+			return (T)Clone(original);
 		}
 
-		private static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
+		private static Object Clone(Object original)
 		{
 			if (IsNull(original))
 			{
@@ -58,8 +53,8 @@ namespace UnityEngine
 				CopySerializedFields(component, map[component], map);
 			}
 			Transform t = clone.transform;
-			t.m_LocalPosition = placed ? position : source.transform.position;
-			t.m_LocalRotation = placed ? rotation : source.transform.rotation;
+			t.m_LocalPosition = source.transform.position;
+			t.m_LocalRotation = source.transform.rotation;
 			clone.FinishClone();
 			return map[original];
 		}

@@ -24,8 +24,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
 
-		public int GetInstanceID() { return m_InstanceID; }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		//*************//

@@ -51,7 +51,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		private static float Degrees(float radians)

@@ -17,7 +17,6 @@ namespace UnityEngine
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 
 		public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
-		public byte[] bytes { get { return m_Bytes; } }
 	}
 
 	public static class Resources
@@ -38,12 +37,6 @@ namespace UnityEngine
 
 		// Stand-in only: gives the asset of a path that nothing registered and no file holds (the host's blank placeholders).
 		public static Func<string, Object> Fallback;
-
-		// Stand-in only: forgets every registration.
-		public static void ClearRegistrations()
-		{
-			m_Assets.Clear();
-		}
 
 		public static Object Load(string path)
 		{

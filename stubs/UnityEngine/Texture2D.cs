@@ -26,7 +26,6 @@ namespace UnityEngine
 
 		public override int width { get { return m_Width; } }
 		public override int height { get { return m_Height; } }
-		public TextureFormat format { get { return m_Format; } }
 
 		//*************//
 		// Pixels

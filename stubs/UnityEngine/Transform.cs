@@ -26,46 +26,45 @@ namespace UnityEngine
 		// Hierarchy
 		//*************//
 		#region Hierarchy
-		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
-
-		public void SetParent(Transform parent, bool worldPositionStays = true)
+		public Transform parent
 		{
-			if (parent == m_Parent)
+			get { return m_Parent; }
+			set
 			{
-				return;
-			}
-			Vector3 position = this.position, scale = lossyScale;
-			Quaternion rotation = this.rotation;
-			bool asset = gameObject.IsAsset;
-			if (m_Parent != null)
-			{
-				m_Parent.m_Children.Remove(this);
-			}
-			else
-			{
-				GameObject.m_Roots.Remove(gameObject);
-			}
-			m_Parent = parent;
-			if (parent != null)
-			{
-				parent.m_Children.Add(this);
-			}
-			else
-			{
-				gameObject.m_Asset = asset;
-				if (!asset)
+				if (value == m_Parent)
 				{
-					GameObject.m_Roots.Add(gameObject);
+					return;
 				}
-			}
-			if (worldPositionStays)
-			{
+				Vector3 position = this.position, scale = lossyScale;
+				Quaternion rotation = this.rotation;
+				bool asset = gameObject.IsAsset;
+				if (m_Parent != null)
+				{
+					m_Parent.m_Children.Remove(this);
+				}
+				else
+				{
+					GameObject.m_Roots.Remove(gameObject);
+				}
+				m_Parent = value;
+				if (value != null)
+				{
+					value.m_Children.Add(this);
+				}
+				else
+				{
+					gameObject.m_Asset = asset;
+					if (!asset)
+					{
+						GameObject.m_Roots.Add(gameObject);
+					}
+				}
 				this.position = position;
 				this.rotation = rotation;
-				Vector3 parentScale = parent != null ? parent.lossyScale : Vector3.one;
+				Vector3 parentScale = value != null ? value.lossyScale : Vector3.one;
 				m_LocalScale = new Vector3(Divide(scale.x, parentScale.x), Divide(scale.y, parentScale.y), Divide(scale.z, parentScale.z));
+				gameObject.RefreshLive();
 			}
-			gameObject.RefreshLive();
 		}
 
 		public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
@@ -130,8 +129,6 @@ namespace UnityEngine
 			get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
 			set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
-
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
 		public Vector3 lossyScale
 		{

@@ -65,9 +65,9 @@ namespace UnityEngine
 			}
 		}
 
-		public string deviceName { get { return m_DeviceName; } set { m_DeviceName = value; } }
-		public int requestedWidth { get { return m_RequestedWidth; } set { m_RequestedWidth = value; } }
-		public int requestedHeight { get { return m_RequestedHeight; } set { m_RequestedHeight = value; } }
+		public string deviceName { get { return m_DeviceName; } }
+		public int requestedWidth { get { return m_RequestedWidth; } }
+		public int requestedHeight { get { return m_RequestedHeight; } }
 		public bool isPlaying { get { return m_IsPlaying; } }
 		public int videoRotationAngle { get { return 0; } }
 
@@ -85,10 +85,6 @@ namespace UnityEngine
 		#region Frames
 		// The current frame (while paused or stopped: the last one): red grows to the right, green upwards,
 		// blue is set by the device and moves with the frame count.
-		public Color GetPixel(int x, int y) { return GetPixels(x, y, 1, 1)[0]; }
-
-		public Color[] GetPixels() { return GetPixels(0, 0, width, height); }
-
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
 		{
 			int frame = m_IsPlaying ? Time.frameCount : m_PausedFrame;
