@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
 
 public static class GameHost
 {
@@ -16,6 +17,7 @@ public static class GameHost
 	#region Variables
 
 	private const int DRAG_STEPS = 10;
+	private const int RANDOM_SEED = 1;
 	private static bool m_ScenesBuilt = false;
 
 	#endregion
@@ -26,10 +28,12 @@ public static class GameHost
 	#region Start
 
 	// A new run of the game, as a new start of the app: the game's static state is reset, the scene emptied,
-	// the placeholder scenes registered once, then the start object is put into the first scene.
+	// the random numbers seeded (runs repeat), the placeholder scenes registered once, then the start object is put
+	// into the first scene.
 	public static void Start(string dataPath = null, string photoLibraryPath = null)
 	{
 		Engine.Reset();
+		Random.seed = RANDOM_SEED;
 		ResetGameStatics();
 		if (dataPath != null)
 		{

@@ -5,6 +5,9 @@ namespace UnityEngine
 	{
 		private static System.Random m_Generator = new System.Random(System.Environment.TickCount);
 
+		// Seeds the generator (Unity 4): the same seed gives the same numbers, for repeatable runs.
+		public static int seed { set { m_Generator = new System.Random(value); } }
+
 		// In [0, 1], both ends included.
 		public static float value { get { return (float)(m_Generator.Next(0, 16777217) / 16777216.0); } }
 
