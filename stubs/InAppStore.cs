@@ -1,6 +1,6 @@
 // Stand-in for the studio's in-app billing service (InAppStore). It knows the products the game's start registers
 // and answers UNPAID: a purchase attempt fails. Only a test's own call (TestMarkPurchased, TestRestorePurchases)
-// marks products bought (TestClearPurchases forgets them); nothing is kept between runs.
+// marks products bought; nothing is kept between runs.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -72,11 +72,6 @@ public class InAppStore
 		{
 			m_PurchaseSucceeded(productName);
 		}
-	}
-
-	public void TestClearPurchases()
-	{
-		m_PurchasedProducts.Clear();
 	}
 
 	public void TestRestorePurchases(List<string> productNames)

@@ -17,7 +17,6 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Debug.Logged = line => m_Log.Add(line);
-		InAppStore.Instance.TestClearPurchases();
 	}
 
 	// Starts the game and runs until the main menu is open (the intro movie ends by itself).
