@@ -10,7 +10,7 @@ namespace TelraTia.Sticker
 		//*************//
 		#region Variables
 
-		// Set on the first drag move of an item, cleared when the touch of the item ends
+		// Set on the first drag move of an item, cleared when the touch turns into a scroll
 		protected bool m_IsItemDragged = false;
 
 		#endregion

@@ -289,13 +289,7 @@ public class ScrollItemController : Subject, ITouchable
 			return;
 		}
 
-		bool firstItemAtBegin = m_FirstItemAtBegin;
-		if (forceCenter)
-		{
-			m_FirstItemAtBegin = false;
-		}
 		m_TargetPosition = ClampPosition(index * m_ItemSpacing + BeginOffset);
-		m_FirstItemAtBegin = firstItemAtBegin;
 
 		StopScrolling();
 		m_TargetIndex = index;

@@ -29,7 +29,7 @@ public class TouchDispatcher : MonoBehaviour
 		{
 			if (m_Instance == null)
 			{
-				m_Instance = new GameObject("TouchDispatcher").AddComponent<TouchDispatcher>();
+				new GameObject("TouchDispatcher").AddComponent<TouchDispatcher>();
 			}
 			return m_Instance;
 		}

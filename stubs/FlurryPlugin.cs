@@ -1,17 +1,11 @@
 // Stand-in for the native Android analytics plugin com.Flurry.FlurryPlugin (Flurry SDK) that
-// FlurryTracking_Android reaches through AndroidJavaClass.CallStatic: it records and prints each call.
+// FlurryTracking_Android reaches through AndroidJavaClass.CallStatic: it prints each call.
 // It registers itself when the game's assembly is loaded, as the plugin ships inside the app.
 using UnityEngine;
-using System.Collections.Generic;
 
 public static class FlurryPlugin
 {
 	public const string CLASS_NAME = "com.Flurry.FlurryPlugin";
-
-	/// <summary>
-	/// Every call received, e.g. "flurryLogEvent Album {Value, KID_GALLERY}".
-	/// </summary>
-	public static readonly List<string> m_Calls = new List<string>();
 
 #pragma warning disable CA2255 // the game's assembly is the app: its plugin is there from the start
 	[System.Runtime.CompilerServices.ModuleInitializer]
@@ -29,7 +23,6 @@ public static class FlurryPlugin
 			string[] array = arg as string[];
 			call += " " + (array != null ? "{" + string.Join(", ", array) + "}" : (arg == null ? "-" : arg.ToString()));
 		}
-		m_Calls.Add(call);
 		Debug.Log("[FLURRY] " + call);
 		return null;
 	}

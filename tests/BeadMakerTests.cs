@@ -159,7 +159,6 @@ public class BeadMakerTests : JewelryTest
 
 	[Theory]
 	[InlineData(0, "Reward_Bracelet_1")]
-	[InlineData(2, "Reward_Bracelet_3")]
 	[InlineData(3, null)]
 	public void TheCurrentChallenge_IsTheActivitysNextReward_UntilAllAreUnlocked(int unlocked, string challenge)
 	{

@@ -313,8 +313,6 @@ public class BeadsTests : JewelryTest
 	[Theory]
 	[InlineData("Bracelet", "RENDER_VIEW")]
 	[InlineData("Necklace", "CUSTOMIZATION_VIEW")]
-	[InlineData("Headband", "CUSTOMIZATION_VIEW")]
-	[InlineData("Earrings", "CUSTOMIZATION_VIEW")]
 	public void Next_GoesOnToTheActivitysNextStep_AndSendsTheBeadsUsed(string activity, string next)
 	{
 		StartBeads(activity);

@@ -212,13 +212,7 @@ public class CustomizationTests : JewelryTest
 			JewelryCreationItemManager.Instance.AddToGallery(new Texture2D(8, 8),
 				new Dictionary<string, object>() { { CreationItemData.TYPE_PARAM, GameConstants.eActivityType.NECKLACE } });
 		}
-		GameHost.Tap("BraceletCard");
-		WaitForView("CHAIN_VIEW");
-		GameHost.Tap("NextButton");
-		WaitForView("BEADS_VIEW");
-		GameHost.Tap("RedBead");
-		GameHost.Tap("NextButton");
-		WaitForView("PHOTO_MODE", 12f);
+		MakeBracelet();
 
 		Assert.Equal(25, JewelryCreationItemManager.Instance.CreationItems.Count);
 		Assert.False(File.Exists(JewelryFile("Thumbnail_25.png")));

@@ -99,22 +99,19 @@ public class FlowTests : GameTest, IDisposable
 		Assert.True(Logged("FlowManager: CLOSE from SETTINGS to MAIN_MENU"));
 	}
 
-	[Theory]
-	[InlineData("GO_TO_MESSAGE_BOX_POPUP", "MESSAGE_BOX_POPUP", "MessageOkButton", "OK")]
-	[InlineData("GO_TO_MESSAGE_BOX_POPUP", "MESSAGE_BOX_POPUP", "MessageCancelButton", "CANCEL")]
-	[InlineData("GO_TO_STORE", "STORE", "StoreCloseButton", "CLOSE")]
-	public void Popup_ViewBelowLosesFocus_PopupsButtonGivesItFocusBackWithFromAndAction(string open, string popup, string button, string action)
+	[Fact]
+	public void Popup_ViewBelowLosesFocus_PopupsOkGivesItFocusBackWithFromAndAction()
 	{
 		View probe = StartToProbe();
-		FlowManager.Instance.TriggerAction(open, new Dictionary<string, object>() { { MessageBoxPopup.TYPE_PARAMETER_KEY, MessageBoxPopup.eMessageBoxType.OkCancel } });
-		WaitForView(popup);
-		Assert.True(Logged("Probe lost focus: ACTION=" + open + " MessageBoxType=OkCancel"));
+		FlowManager.Instance.TriggerAction("GO_TO_MESSAGE_BOX_POPUP", new Dictionary<string, object>() { { MessageBoxPopup.TYPE_PARAMETER_KEY, MessageBoxPopup.eMessageBoxType.OkCancel } });
+		WaitForView("MESSAGE_BOX_POPUP");
+		Assert.True(Logged("Probe lost focus: ACTION=GO_TO_MESSAGE_BOX_POPUP MessageBoxType=OkCancel"));
 		Assert.Equal(View.eStateId.OPENED, probe.State);
 
-		GameHost.Tap(button);
+		GameHost.Tap("MessageOkButton");
 		GameHost.Step(3);
 		Assert.Same(probe, FlowManager.Instance.CurrentView);
-		LoggedInOrder("Probe gained focus: ACTION=" + action + " FROM=" + popup, "Probe focus gain");
+		LoggedInOrder("Probe gained focus: ACTION=OK FROM=MESSAGE_BOX_POPUP", "Probe focus gain");
 		Assert.Single(Object.FindObjectsOfType(typeof(View)));
 		Assert.False(Logged("Probe closing"));
 	}

@@ -40,6 +40,18 @@ public abstract class GameTest : IDisposable
 		Assert.Equal(key, CurrentKey);
 	}
 
+	// From the main menu: a bracelet of one bead, rendered, then photo mode
+	protected void MakeBracelet()
+	{
+		GameHost.Tap("BraceletCard");
+		WaitForView("CHAIN_VIEW");
+		GameHost.Tap("NextButton");
+		WaitForView("BEADS_VIEW");
+		GameHost.Tap("RedBead");
+		GameHost.Tap("NextButton");
+		WaitForView("PHOTO_MODE", 20f);
+	}
+
 	protected bool Logged(string text)
 	{
 		return m_Log.Any(line => line.Contains(text));

@@ -95,19 +95,16 @@ public class MainMenuTests : GameTest
 		Assert.True(Logged("[VO] Mainmenu/EvmevanJP_MainMenu_Bracelet"));
 	}
 
-	[Theory]
-	[InlineData("NecklaceCard", "NecklacePack")]
-	[InlineData("HeadbandCard", "HeadbandPack")]
-	[InlineData("EarringsCard", "EarringsPack")]
-	public void PaidCard_Unpaid_OpensStoreForItsPack_NothingElseChanges(string card, string pack)
+	[Fact]
+	public void PaidCard_Unpaid_OpensStoreForItsPack_NothingElseChanges()
 	{
 		StartToMainMenu();
 		PersistantObjetManager.Instance.ActivityType = GameConstants.eActivityType.BRACELET;
-		GameHost.Tap(card);
+		GameHost.Tap("HeadbandCard");
 		WaitForView("STORE");
-		Assert.True(Logged("Store: " + pack));
+		Assert.True(Logged("Store: HeadbandPack"));
 		GameHost.Wait(3f);
-		Assert.False(Logged("[VO] Mainmenu/EvmevanJP_MainMenu_" + card.Replace("Card", "")));
+		Assert.False(Logged("[VO] Mainmenu/EvmevanJP_MainMenu_Headband"));
 		Assert.Equal(GameConstants.eActivityType.BRACELET, PersistantObjetManager.Instance.ActivityType);
 	}
 

@@ -259,13 +259,7 @@ public class PhotoTests : GameTest, IDisposable
 	public void FromRender_HandOutline_NewestPulses_ThreeStepVOs_TakePictureKeepsPlacement()
 	{
 		StartToMainMenu();
-		GameHost.Tap("BraceletCard");
-		WaitForView("CHAIN_VIEW");
-		GameHost.Tap("NextButton");
-		WaitForView("BEADS_VIEW");
-		GameHost.Tap("RedBead");
-		GameHost.Tap("NextButton");
-		WaitForView("PHOTO_MODE", 20f);
+		MakeBracelet();
 		Assert.NotNull(GameHost.Find("HandOutline"));
 		Assert.Null(GameHost.Find("PortraitOutline"));
 		GameHost.Tap("TakePictureButton");

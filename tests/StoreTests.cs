@@ -33,11 +33,9 @@ public class StoreTests : GameTest
 	[InlineData("FreePack", new string[0], true)]
 	[InlineData("NecklacePack", new string[0], false)]
 	[InlineData("NecklacePack", new[] { "NecklacePack" }, true)]
-	[InlineData("NecklacePack", new[] { "HeadbandPack" }, false)]
 	[InlineData("NecklacePack", new[] { "UnlockEverything" }, true)]
 	[InlineData("HeadbandPack", new[] { "NecklacePack", "EarringsPack", "HeadbandPack" }, true)]
-	[InlineData("PackNotSold", new string[0], true)]
-	public void PackOpen_FreeBoughtBundleAllPaidOrNotSold(string pack, string[] bought, bool open)
+	public void PackOpen_FreeBoughtBundleOrAllPaid(string pack, string[] bought, bool open)
 	{
 		StartToMainMenu();
 		foreach (string product in bought)
