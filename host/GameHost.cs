@@ -18,6 +18,7 @@ public static class GameHost
 
 	private const int DRAG_STEPS = 10;
 	private const int RANDOM_SEED = 1;
+	private const float FIND_WAIT_SECONDS = 10f;
 	private static bool m_ScenesBuilt = false;
 
 	#endregion
@@ -171,9 +172,15 @@ public static class GameHost
 		Step();
 	}
 
+	// The object of that name, once it is on screen: the player waits for it (at most FIND_WAIT_SECONDS)
 	private static GameObject Require(string name)
 	{
 		GameObject found = Find(name);
+		for (float t = 0f; found == null && t < FIND_WAIT_SECONDS; t += Engine.TimeStep)
+		{
+			Step();
+			found = Find(name);
+		}
 		if (found == null)
 		{
 			throw new ArgumentException("nothing named " + name + " on screen");
