@@ -131,6 +131,19 @@ public static class GameHost
 		return touchable != null ? touchable.gameObject : GameObject.Find(name);
 	}
 
+	// The active object of that name on the screen (with a collider first, as Look lists them), or null.
+	public static GameObject FindOnScreen(string name)
+	{
+		Collider touchable = Touchables().FirstOrDefault(c => c.name == name && OnScreen(ScreenPosition(c.gameObject)));
+		GameObject found = touchable != null ? touchable.gameObject : GameObject.Find(name);
+		return found != null && OnScreen(ScreenPosition(found)) ? found : null;
+	}
+
+	private static bool OnScreen(Vector3 position)
+	{
+		return position.x >= 0f && position.x <= Screen.width && position.y >= 0f && position.y <= Screen.height;
+	}
+
 	public static Vector3 ScreenPosition(GameObject target)
 	{
 		Collider collider = target.GetComponent<Collider>();
@@ -175,11 +188,11 @@ public static class GameHost
 	// The object of that name, once it is on screen: the player waits for it (at most FIND_WAIT_SECONDS)
 	private static GameObject Require(string name)
 	{
-		GameObject found = Find(name);
+		GameObject found = FindOnScreen(name);
 		for (float t = 0f; found == null && t < FIND_WAIT_SECONDS; t += Engine.TimeStep)
 		{
 			Step();
-			found = Find(name);
+			found = FindOnScreen(name);
 		}
 		if (found == null)
 		{
@@ -196,7 +209,7 @@ public static class GameHost
 		foreach (Collider collider in Touchables())
 		{
 			Vector3 position = ScreenPosition(collider.gameObject);
-			if (position.x < 0f || position.x > Screen.width || position.y < 0f || position.y > Screen.height)
+			if (!OnScreen(position))
 			{
 				continue;
 			}

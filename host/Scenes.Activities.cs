@@ -69,11 +69,11 @@ public static partial class Scenes
 			GameObject necklaces = Go("NecklaceController", scene);
 			Add<NecklaceController>(necklaces, "m_NecklaceAnchor", Go("NecklaceAnchor", necklaces, 0f, -80f).transform);
 
-			// Home: its OK and Cancel buttons wait behind it until it is pressed
+			// Home: its OK and Cancel buttons wait under it until it is pressed
 			GameObject ui = Go("GameSceneUI", scene, 0f, 0f, -8f);
 			HomeButton home = Button<HomeButton>("HomeButton", ui, -324f, 452f);
-			HomeConfirmButton ok = Behind<HomeConfirmButton>("HomeConfirmButton", ui, home);
-			HomeCancelButton cancel = Behind<HomeCancelButton>("HomeCancelButton", ui, home);
+			HomeConfirmButton ok = Behind<HomeConfirmButton>("HomeConfirmButton", home);
+			HomeCancelButton cancel = Behind<HomeCancelButton>("HomeCancelButton", home);
 			ok.m_Action = GameConstants.FLOW_ACTION_GO_TO_MAIN_MENU;
 			Set(home, "m_OkButton", ok, "m_CancelButton", cancel, "m_HomeButton", home);
 			Set(cancel, "m_OkButton", ok, "m_CancelButton", cancel, "m_HomeButton", home);
@@ -83,12 +83,11 @@ public static partial class Scenes
 				"m_HomeCancel", Material(cancel.gameObject), "m_ClipHeightShader", Shader.Find("Custom/ClipHeight"), "m_ClipWidthShader", Shader.Find("Custom/ClipWidth"));
 		}
 
-		// A button that waits disabled at the home button's place, a bit behind it
-		private static T Behind<T>(string name, GameObject parent, UIButton home) where T : UIButton
+		// A button under the home button (as HomeButton says): it waits disabled at its place, a bit behind it
+		private static T Behind<T>(string name, UIButton home) where T : UIButton
 		{
-			Vector3 position = home.transform.localPosition;
-			T button = Button<T>(name, parent, position.x, position.y);
-			button.transform.localPosition = position + new Vector3(0f, 0f, 1f);
+			T button = Button<T>(name, home.gameObject, 0f, 0f);
+			button.transform.localPosition = new Vector3(0f, 0f, 1f);
 			button.m_IsEnabled = false;
 			return button;
 		}
@@ -225,6 +224,11 @@ public static partial class Scenes
 			// The stock beads (a bead, a static bead, a mirror bead; the paid packs' beads) and the rewards of every activity
 			GameObject data = Go("BeadsTemplate", root, 0f, 4000f);
 			data.AddComponent<BeadsScrollData>();
+			// The "create beads" item first: tapped, it opens the bead maker
+			GameObject create = Go("CreateBeadsButton", Go("Item_CreateBeadsButton", data));
+			Material(create);
+			Box(create, BEAD_SIZE, BEAD_SIZE);
+			Add<ScrollDataItem>(create.transform.parent.gameObject, "m_ItemId", "CreateBeadsButton", "m_ToBeDisplayed", create);
 			for (int i = 0; i < BEADS.Length; ++i)
 			{
 				TrayBead(data, BEADS[i], i == 0 ? typeof(StaticBead) : i == 2 ? typeof(MirrorBead) : typeof(Bead));
@@ -250,8 +254,8 @@ public static partial class Scenes
 			trashAnimation.AddClip(Clip("Trash_confirm_push", 0.5f, "OnAnimationEventNoParam"), "Trash_confirm_push");
 			trashAnimation.AddClip(Clip("Trash_decline_push", 0.5f, "OnAnimationEventNoParam"), "Trash_decline_push");
 			HomeButton lid = Add<HomeButton>(Go("TrashLid", trashObject), "m_OkButtonOffset", new Vector3(110f, 0f, 0f), "m_CancelButtonOffset", new Vector3(0f, 110f, 0f));
-			TrashConfirmButton ok = Behind<TrashConfirmButton>("TrashConfirmButton", trashObject, lid);
-			TrashCancelButton cancel = Behind<TrashCancelButton>("TrashCancelButton", trashObject, lid);
+			TrashConfirmButton ok = Behind<TrashConfirmButton>("TrashConfirmButton", lid);
+			TrashCancelButton cancel = Behind<TrashCancelButton>("TrashCancelButton", lid);
 			foreach (HomeButton button in new HomeButton[] { lid, ok, cancel })
 			{
 				Set(button, "m_OkButton", ok, "m_CancelButton", cancel, "m_HomeButton", lid);

@@ -10,7 +10,8 @@ public static partial class Scenes
 	//*************//
 	#region Menus
 
-	private const float POPUP_Z = -5f;
+	// In front of every view's buttons
+	private const float POPUP_Z = -60f;
 	private static readonly string[] ACTIVITIES = { "Necklace", "Headband", "Earrings", "Bracelet" };
 
 	static partial void BuildMenus()
@@ -27,6 +28,7 @@ public static partial class Scenes
 		store.m_PackText = Go("StorePack", store.gameObject, 0f, 200f).AddComponent<TextMesh>();
 		store.m_BuyButton = Button<UIButton>("StoreBuyButton", store.gameObject, 0f, -100f, 160f);
 		store.m_CloseButton = Button<UIButton>("StoreCloseButton", store.gameObject, 260f, 300f);
+		PopupBlocker(store);
 
 		MessageBox("MESSAGE_BOX_POPUP", "Message");
 		MessageBox("DELETE_PHOTO_POPUP", "DeletePhoto");
@@ -37,7 +39,8 @@ public static partial class Scenes
 		MainMenuView view = View<MainMenuView>("MAIN_MENU", "MainMenu");
 		GameObject root = view.gameObject;
 		view.m_PrivacyButton = ViewButton(view, "PrivacyButton", -300f, 440f);
-		view.m_ParentsCornerButton = ViewButton(view, "ParentsCornerButton", 0f, 440f);
+		GameObject parentsCorner = Go("ParentsCorner", root);
+		view.m_ParentsCornerButton = ViewButton(view, "ParentsCornerButton", 0f, 440f, parentsCorner);
 		UIButton settingsButton = ViewButton(view, "SettingsButton", 300f, 440f);
 
 		// One pane a screen: the scroll's touch area is the screen's width
@@ -79,9 +82,10 @@ public static partial class Scenes
 		Sprite(flash);
 		GameObject blocker = Go("PayoffTouchBlocker", root, 0f, 0f, -30f);
 		blocker.AddComponent<BoxCollider>().size = new Vector3(768f, 1024f, 1f);
-		Add<MainMenuPayoff>(root, "m_ParentsCorner", view.m_ParentsCornerButton.gameObject, "m_PrivacyPolicy", view.m_PrivacyButton.gameObject,
+		Add<MainMenuPayoff>(root, "m_ParentsCorner", parentsCorner, "m_PrivacyPolicy", view.m_PrivacyButton.gameObject,
 			"m_SettingsButton", settingsButton.gameObject, "m_PayoffTouchBlocker", blocker.AddComponent<TouchBlocker>(),
-			"m_ScrollItemController", controller, "m_Photo", Sprite(photo), "m_Flash", flash.AddComponent<CameraFlash>());
+			"m_ScrollItemController", controller, "m_Photo", Sprite(photo), "m_Flash", flash.AddComponent<CameraFlash>(),
+			"m_ConfettiAmbiance", Resources.Load("Audio/SFX/" + GameConstants.PAYOFF_JINGLE_PATH));
 		photo.SetActive(false);
 		flash.SetActive(false);
 		blocker.SetActive(false);
@@ -134,10 +138,10 @@ public static partial class Scenes
 		return Add<T>(Prefab("Views/" + key, Go(name, null, 0f, 0f, z)));
 	}
 
-	// A button whose observer is the view (as the inspector sets it)
-	private static UIButton ViewButton(View view, string name, float x, float y)
+	// A button whose observer is the view (as the inspector sets it), in the view or in a holder of it
+	private static UIButton ViewButton(View view, string name, float x, float y, GameObject parent = null)
 	{
-		UIButton button = Button<UIButton>(name, view.gameObject, x, y);
+		UIButton button = Button<UIButton>(name, parent ?? view.gameObject, x, y);
 		button.m_Observers.Add(view);
 		return button;
 	}
@@ -186,6 +190,15 @@ public static partial class Scenes
 		popup.m_Text = Go(prefix + "Text", popup.gameObject, 0f, 60f).AddComponent<TextMesh>();
 		popup.m_OkButton = Button<UIButton>(prefix + "OkButton", popup.gameObject, -110f, -100f);
 		popup.m_CancelButton = Button<UIButton>(prefix + "CancelButton", popup.gameObject, 110f, -100f);
+		PopupBlocker(popup);
+	}
+
+	// A full-screen touch blocker behind the popup's buttons: the view under the popup gets no touch
+	private static void PopupBlocker(View popup)
+	{
+		GameObject blocker = Go(popup.name + "TouchBlocker", popup.gameObject, 0f, 0f, 0.5f);
+		blocker.AddComponent<BoxCollider>().size = new Vector3(768f, 1024f, 1f);
+		blocker.AddComponent<TouchBlocker>().m_Priority = TouchHandler.Priority.Interface8;
 	}
 
 	#endregion

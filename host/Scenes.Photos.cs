@@ -43,7 +43,7 @@ public static partial class Scenes
 		popup.SetActive(false);
 
 		// The outline of the activity over the camera, and the button showing the next one
-		foreach (string outline in new string[] { "PortraitOutline", "HandOutline" })
+		foreach (string outline in new string[] { "PortraitOutline", "HandOutline", "NoOutline" })
 		{
 			module.m_Outlines.Add(PhotoQuad(outline, root, 0f, PHOTO_AREA_Y, PHOTO_AREA.x, PHOTO_AREA.y, -5f));
 		}
@@ -75,7 +75,8 @@ public static partial class Scenes
 		Add<StickerOnStageManager>(stage, "m_MaxStickers", 6);
 		GameObject deletionArea = Go("DeletionArea", stage, 290f, 0f);
 		deletionArea.AddComponent<BoxCollider2D>().size = new Vector2(200f, 1024f);
-		Add<StickerGameManager>(stage, "m_DeletionArea", deletionArea.GetComponent<BoxCollider2D>());
+		Add<StickerGameManager>(stage, "m_DeletionArea", deletionArea.GetComponent<BoxCollider2D>(),
+			"m_StickerPlacedSFX", Resources.Load("Audio/SFX/EVMEVANJP_SFX_Ornaments_Being_Placed"), "m_StickerDeletedSFX", Resources.Load("Audio/SFX/EVMEVANJP_Jewelry_SFX_BeadRemoved"));
 
 		// The tray of saved jewelry, on the right side; its button is the handle on its left edge
 		GameObject trayObject = Go("JewelryTray", root, 470f, 0f, -20f);

@@ -8,6 +8,8 @@ public class TouchBlocker : MonoBehaviour, ITouchable
 	//*************//
 	#region Variables
 
+	// A popup's blocker takes its buttons' priority and lies behind them
+	public TouchHandler.Priority m_Priority = TouchHandler.Priority.Blocker;
 	private TouchableComponent m_TouchComponent;
 
 	#endregion
@@ -20,7 +22,7 @@ public class TouchBlocker : MonoBehaviour, ITouchable
 	private void Awake()
 	{
 		m_TouchComponent = new TouchableComponent(this);
-		m_TouchComponent.RegisterTouchComponent(TouchHandler.Priority.Blocker);
+		m_TouchComponent.RegisterTouchComponent(m_Priority);
 	}
 
 	private void OnDestroy()

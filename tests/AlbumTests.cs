@@ -29,7 +29,7 @@ public class AlbumTests : GameTest, IDisposable
 	{
 		StartToMainMenu();
 		AddPhotos(photos);
-		GameHost.Tap("PhotoAlbumCard");
+		TapCard("PhotoAlbumCard");
 		WaitForView("KID_GALLERY");
 	}
 
@@ -71,7 +71,7 @@ public class AlbumTests : GameTest, IDisposable
 	public void EmptyAlbum_EmptyMessageBox()
 	{
 		StartToMainMenu();
-		GameHost.Tap("PhotoAlbumCard");
+		TapCard("PhotoAlbumCard");
 		WaitForView("MESSAGE_BOX_POPUP");
 		Assert.True(Logged("Message box: Your photo album is empty."));
 	}
@@ -156,7 +156,7 @@ public class AlbumTests : GameTest, IDisposable
 		Assert.Equal(25, GalleryItemManager.Instance.GalleryItems.Count);
 		Assert.Equal(701, GalleryItemManager.Instance.GetGalleryItem(0).FullRes.width);
 		Assert.False(File.Exists(GalleryFile("Thumbnail_25.png")));
-		GameHost.Tap("PhotoAlbumCard");
+		TapCard("PhotoAlbumCard");
 		WaitForView("KID_GALLERY");
 		Assert.NotNull(GameHost.Find("GalleryItem24"));
 	}

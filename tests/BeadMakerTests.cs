@@ -19,7 +19,7 @@ public class BeadMakerTests : JewelryTest
 	{
 		StartToMainMenu();
 		RewardItemManager.Instance.UnlockAllRewards();
-		GameHost.Tap("BraceletCard");
+		TapCard("BraceletCard");
 		WaitForView("CHAIN_VIEW");
 		GameHost.Tap("NextButton");
 		WaitForView("BEADS_VIEW");
@@ -54,7 +54,7 @@ public class BeadMakerTests : JewelryTest
 	{
 		StartBeads();
 		OpenBeadMaker();
-		GameHost.Tap("DiamondShape");
+		ScrollTo("DiamondShape", "ShapeScroll");
 		GameHost.Drag("ShapeScroll", new Vector3(-400f, 212f, 0f));
 		GameHost.Wait(2f);
 		Assert.Equal("DiamondShape", BeadMaker.m_ShapeTray.ScrollItemController.SelectedDataItem.m_ItemId);
@@ -97,7 +97,7 @@ public class BeadMakerTests : JewelryTest
 	{
 		StartToMainMenu();
 		RewardItemManager.Instance.UnlockNextReward("Bracelet");
-		GameHost.Tap("BraceletCard");
+		TapCard("BraceletCard");
 		WaitForView("CHAIN_VIEW");
 		GameHost.Tap("HomeButton");
 		GameHost.Wait(1f);
@@ -125,7 +125,7 @@ public class BeadMakerTests : JewelryTest
 				RewardItemManager.Instance.UnlockNextReward(key);
 			}
 		}
-		GameHost.Tap("BraceletCard");
+		TapCard("BraceletCard");
 		WaitForView("CHAIN_VIEW");
 		GameHost.Tap("NextButton");
 		WaitForView("BEADS_VIEW");
@@ -137,6 +137,7 @@ public class BeadMakerTests : JewelryTest
 		WaitForView("BEADS_VIEW", 8f);
 		Assert.True(RewardItemManager.Instance.AllItemsRewarded);
 
+		ScrollTo("RedBead", "TrayScroll");
 		GameHost.Tap("RedBead");
 		GameHost.Tap("NextButton");
 		WaitForView("PHOTO_MODE", 12f);

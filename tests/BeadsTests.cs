@@ -20,7 +20,7 @@ public abstract class JewelryTest : GameTest
 		{
 			InAppStore.Instance.TestMarkPurchased(activity + "Pack");
 		}
-		GameHost.Tap(activity + "Card");
+		TapCard(activity + "Card");
 		WaitForView("CHAIN_VIEW");
 	}
 
@@ -123,7 +123,7 @@ public class BeadsTests : JewelryTest
 	{
 		StartToMainMenu();
 		SaveCustomBead("Heart", "Flower");
-		GameHost.Tap("BraceletCard");
+		TapCard("BraceletCard");
 		WaitForView("CHAIN_VIEW");
 		GameHost.Tap("NextButton");
 		WaitForView("BEADS_VIEW");
@@ -135,7 +135,7 @@ public class BeadsTests : JewelryTest
 		Assert.Equal(64, custom.m_CustomTextureRenderer.material.mainTexture.width);
 		Assert.Equal("Heart", custom.Overlay.name);
 		Assert.Equal("Flower", custom.m_IconOutline.m_SpriteName);
-		Assert.Equal(new[] { "RedBead", "BlueBead", "StarBead" }, items.Skip(1).Take(3).Select(item => item.m_ItemId));
+		Assert.Equal(new[] { "CreateBeadsButton", "RedBead", "BlueBead" }, items.Skip(1).Take(3).Select(item => item.m_ItemId));
 	}
 
 	[Fact]
@@ -242,7 +242,7 @@ public class BeadsTests : JewelryTest
 		SaveCustomBead("Heart");
 		System.Threading.Thread.Sleep(1100);
 		SaveCustomBead("Circle");
-		GameHost.Tap("BraceletCard");
+		TapCard("BraceletCard");
 		WaitForView("CHAIN_VIEW");
 		GameHost.Tap("NextButton");
 		WaitForView("BEADS_VIEW");
@@ -276,7 +276,7 @@ public class BeadsTests : JewelryTest
 	{
 		StartToMainMenu();
 		SaveCustomBead();
-		GameHost.Tap("BraceletCard");
+		TapCard("BraceletCard");
 		WaitForView("CHAIN_VIEW");
 		GameHost.Tap("NextButton");
 		WaitForView("BEADS_VIEW");
@@ -308,6 +308,15 @@ public class BeadsTests : JewelryTest
 		}
 		GameHost.Tap("BeadMakerButton");
 		WaitForView("MESSAGE_BOX_POPUP");
+	}
+
+	[Fact]
+	public void TheTraysCreateBeadsItem_OpensTheBeadMaker()
+	{
+		StartBeads();
+		GameHost.Tap("CreateBeadsButton");
+		WaitForView("BEAD_MAKER");
+		Assert.True(Logged("InGameResult_BeadCreator"));
 	}
 
 	[Theory]

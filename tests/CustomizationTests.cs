@@ -169,6 +169,7 @@ public class CustomizationTests : JewelryTest
 		GameHost.Wait(1f);
 		Assert.Equal("RENDER_VIEW", CurrentKey);
 		Assert.False(Next.activeSelf || PersistantObjetManager.Instance.UI.m_HomeButton.activeSelf);
+		Assert.Null(GameHost.Find("HomeConfirmButton") ?? GameHost.Find("HomeCancelButton"));
 		Assert.NotEmpty(((JewelryRenderView)FlowManager.Instance.CurrentView).m_Confetti.ConfettisAlive);
 		Assert.True(Logged("[JINGLE] EVMEVANJP_JINGLE_PartyAmbience_PayOff") && Logged("[VO] Feedback/EvmevanJP_Feedback_MiscFeedback"));
 		Assert.False(File.Exists(JewelryFile("Thumbnail_0.png")));

@@ -40,10 +40,28 @@ public abstract class GameTest : IDisposable
 		Assert.Equal(key, CurrentKey);
 	}
 
+	// Swipes a scroll (the main menu's, or a tray's) towards the named object until it is on screen, as a player does
+	protected static void ScrollTo(string name, string scroll = "MainMenuScroll")
+	{
+		for (int i = 0; i < 10 && GameHost.FindOnScreen(name) == null; ++i)
+		{
+			Vector3 from = GameHost.ScreenPosition(GameHost.Find(scroll));
+			GameHost.Drag(scroll, from + new Vector3(GameHost.ScreenPosition(GameHost.Find(name)).x > from.x ? -300f : 300f, 0f, 0f));
+			GameHost.Wait(1f);
+		}
+	}
+
+	// Taps a card of the main menu, once scrolled to it
+	protected static void TapCard(string card)
+	{
+		ScrollTo(card);
+		GameHost.Tap(card);
+	}
+
 	// From the main menu: a bracelet of one bead, rendered, then photo mode
 	protected void MakeBracelet()
 	{
-		GameHost.Tap("BraceletCard");
+		TapCard("BraceletCard");
 		WaitForView("CHAIN_VIEW");
 		GameHost.Tap("NextButton");
 		WaitForView("BEADS_VIEW");

@@ -86,7 +86,7 @@ public class MainMenuTests : GameTest
 	public void BraceletCard_PlaysVO_WaitsForIt_OpensChainView()
 	{
 		StartToMainMenu();
-		GameHost.Tap("BraceletCard");
+		TapCard("BraceletCard");
 		Assert.Equal(GameConstants.eActivityType.BRACELET, PersistantObjetManager.Instance.ActivityType);
 		Assert.True(Logged("flurryLogEvent InGameResult_Bracelet"));
 		GameHost.Wait(1f);
@@ -100,10 +100,13 @@ public class MainMenuTests : GameTest
 	{
 		StartToMainMenu();
 		PersistantObjetManager.Instance.ActivityType = GameConstants.eActivityType.BRACELET;
-		GameHost.Tap("HeadbandCard");
+		TapCard("HeadbandCard");
 		WaitForView("STORE");
 		Assert.True(Logged("Store: HeadbandPack"));
+		// The menu under the store takes no touch
+		GameHost.Tap("SettingsButton");
 		GameHost.Wait(3f);
+		Assert.False(Logged("GO_TO_SETTINGS"));
 		Assert.False(Logged("[VO] Mainmenu/EvmevanJP_MainMenu_Headband"));
 		Assert.Equal(GameConstants.eActivityType.BRACELET, PersistantObjetManager.Instance.ActivityType);
 	}
@@ -113,7 +116,7 @@ public class MainMenuTests : GameTest
 	{
 		StartToMainMenu();
 		InAppStore.Instance.TestMarkPurchased("NecklacePack");
-		GameHost.Tap("NecklaceCard");
+		TapCard("NecklaceCard");
 		WaitForView("CHAIN_VIEW");
 		Assert.True(Logged("[VO] Mainmenu/EvmevanJP_MainMenu_Necklace"));
 		Assert.Equal(GameConstants.eActivityType.NECKLACE, PersistantObjetManager.Instance.ActivityType);
@@ -123,7 +126,7 @@ public class MainMenuTests : GameTest
 	public void AlbumPane_OpensAlbum_BackWithoutInterstitial()
 	{
 		StartToMainMenu();
-		GameHost.Tap("PhotoAlbumCard");
+		TapCard("PhotoAlbumCard");
 		WaitForView("MESSAGE_BOX_POPUP", 8f);
 		Assert.True(Logged("View opened: KID_GALLERY"));
 		Assert.True(Logged("[VO] Mainmenu/EvmevanJP_MainMenu_PhotoAlbum"));
@@ -139,7 +142,7 @@ public class MainMenuTests : GameTest
 		StartToMainMenu();
 		SaveJewelry();
 		ReopenMainMenu();
-		GameHost.Tap("JewelryBoxCard");
+		TapCard("JewelryBoxCard");
 		WaitForView("PHOTO_MODE");
 		Assert.True(Logged("[VO] Mainmenu/EvmevanJP_MainMenu_JewelryBox"));
 	}
@@ -200,7 +203,7 @@ public class MainMenuTests : GameTest
 	private void StartBracelet()
 	{
 		StartToMainMenu();
-		GameHost.Tap("BraceletCard");
+		TapCard("BraceletCard");
 		WaitForView("CHAIN_VIEW", 8f);
 	}
 

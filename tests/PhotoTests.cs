@@ -34,7 +34,7 @@ public class PhotoTests : GameTest, IDisposable
 			JewelryCreationItemManager.Instance.AddToGallery(new Texture2D(100, 150), parameters);
 		}
 		StartToMainMenu();
-		GameHost.Tap("JewelryBoxCard");
+		TapCard("JewelryBoxCard");
 		WaitForView("PHOTO_MODE");
 	}
 
@@ -67,6 +67,11 @@ public class PhotoTests : GameTest, IDisposable
 		GameHost.Tap("SwitchOutlineButton");
 		Assert.Null(GameHost.Find("PortraitOutline"));
 		Assert.NotNull(GameHost.Find("HandOutline"));
+		Assert.False(outlineButton.m_IconSprite.renderer.enabled);
+		GameHost.Tap("SwitchOutlineButton");
+		Assert.Null(GameHost.Find("HandOutline"));
+		Assert.NotNull(GameHost.Find("NoOutline"));
+		Assert.True(outlineButton.m_IconSprite.renderer.enabled);
 		Assert.Equal("ToggleButtonHead", outlineButton.m_IconSprite.m_SpriteName);
 
 		Assert.True(Logged("[VO] In-game-Phototaking/EvmevanJP_Game_PhotoConfirmation1"));
@@ -215,6 +220,7 @@ public class PhotoTests : GameTest, IDisposable
 			Vector3 drop = CameraManager.Instance.MainCamera.ScreenToWorldPoint(new Vector3(x, y, 0f));
 			Assert.True(Vector2.Distance(drop, stickers[0].transform.position) < 50f);
 			Assert.Equal(128f, stickers[1].transform.position.x - stickers[0].transform.position.x, 1);
+			Assert.True(Logged("[SFX] EVMEVANJP_SFX_Ornaments_Being_Placed"));
 		}
 		else
 		{
@@ -331,7 +337,9 @@ public class PhotoTests : GameTest, IDisposable
 		GameHost.Wait(4f);
 		Assert.Equal(384f, GameHost.ScreenPosition(GameHost.Find("BraceletCard")).x, 1);
 		Assert.True(Logged("[SFX] EVMEVANJP_SFX_PressentBox_Being_Open"));
+		Assert.True(Logged("[SFX] EVMEVANJP_JINGLE_PartyAmbience_PayOff"));
 		Assert.NotNull(GameHost.Find("SettingsButton"));
+		Assert.Null(GameHost.Find("ParentsCornerButton"));
 		Assert.True(Logged("Chartboost: interstitial at CJP_MainMenu"));
 		Assert.Equal(2, m_Log.Count(line => line.StartsWith("MoreApps: show button")));
 	}

@@ -18,16 +18,16 @@ public class StartTests : GameTest
 		Assert.NotNull(GameHost.Find("NecklaceCard"));
 	}
 
-	private const string BRACELET = "tap BraceletCard;=CHAIN_VIEW;";
+	private const string BRACELET = "scroll BraceletCard;tap BraceletCard;=CHAIN_VIEW;";
 	private const string BEADS = BRACELET + "tap NextButton;=BEADS_VIEW;";
 	private const string HOME = "tap HomeButton;wait 1.1;tap HomeConfirmButton;=MAIN_MENU";
-	private const string ALBUM = "tap PhotoAlbumCard;=MESSAGE_BOX_POPUP;tap MessageOkButton;=KID_GALLERY;";
-	private const string PHOTO = "tap PhotoAlbumCard;=KID_GALLERY;tap GalleryItem0;=KID_GALLERY_PHOTO_VIEW;";
+	private const string ALBUM = "scroll PhotoAlbumCard;tap PhotoAlbumCard;=MESSAGE_BOX_POPUP;tap MessageOkButton;=KID_GALLERY;";
+	private const string PHOTO = "scroll PhotoAlbumCard;tap PhotoAlbumCard;=KID_GALLERY;tap GalleryItem0;=KID_GALLERY_PHOTO_VIEW;";
 
-	// Steps are host commands; "=KEY" waits for that view to be open. Setup: "buy" the necklace pack, save a "photo" or a "jewelry".
+	// Steps are host commands; "=KEY" waits for that view to be open, "scroll NAME" swipes the main menu to that card. Setup: "buy" the necklace pack, save a "photo" or a "jewelry".
 	[Theory]
 	[InlineData("SETTINGS", "", "tap SettingsButton;=SETTINGS;tap SettingsBackButton;=MAIN_MENU")]
-	[InlineData("STORE", "", "tap NecklaceCard;=STORE;tap StoreCloseButton;=MAIN_MENU")]
+	[InlineData("STORE", "", "scroll NecklaceCard;tap NecklaceCard;=STORE;tap StoreCloseButton;=MAIN_MENU")]
 	[InlineData("MESSAGE_BOX_POPUP", "", ALBUM)]
 	[InlineData("KID_GALLERY", "", ALBUM + "tap BackButton;=MAIN_MENU")]
 	[InlineData("KID_GALLERY_PHOTO_VIEW", "photo", PHOTO + "tap BackButton;=KID_GALLERY")]
@@ -35,10 +35,10 @@ public class StartTests : GameTest
 	[InlineData("CHAIN_VIEW", "", BRACELET + HOME)]
 	[InlineData("BEADS_VIEW", "", BEADS + HOME)]
 	[InlineData("BEAD_MAKER", "", BEADS + "tap BeadMakerButton;=BEAD_MAKER;tap BeadMakerBackButton;=BEADS_VIEW")]
-	[InlineData("CUSTOMIZATION_VIEW", "buy", "tap NecklaceCard;=CHAIN_VIEW;tap NextButton;=BEADS_VIEW;tap RedBead;wait 2;tap NextButton;=CUSTOMIZATION_VIEW;" + HOME)]
+	[InlineData("CUSTOMIZATION_VIEW", "buy", "scroll NecklaceCard;tap NecklaceCard;=CHAIN_VIEW;tap NextButton;=BEADS_VIEW;tap RedBead;wait 2;tap NextButton;=CUSTOMIZATION_VIEW;" + HOME)]
 	[InlineData("RENDER_VIEW", "", BEADS + "tap RedBead;wait 2;tap NextButton;=PHOTO_MODE")]
-	[InlineData("PHOTO_MODE", "jewelry", "tap JewelryBoxCard;=PHOTO_MODE;tap TakePictureButton;=JEWELRY_BOX")]
-	[InlineData("JEWELRY_BOX", "jewelry", "tap JewelryBoxCard;=PHOTO_MODE;tap TakePictureButton;=JEWELRY_BOX;tap TrayButton;wait 1;tap NextButton;=MAIN_MENU")]
+	[InlineData("PHOTO_MODE", "jewelry", "scroll JewelryBoxCard;tap JewelryBoxCard;=PHOTO_MODE;tap TakePictureButton;=JEWELRY_BOX")]
+	[InlineData("JEWELRY_BOX", "jewelry", "scroll JewelryBoxCard;tap JewelryBoxCard;=PHOTO_MODE;tap TakePictureButton;=JEWELRY_BOX;tap TrayButton;wait 1;tap NextButton;=MAIN_MENU")]
 	public void FlowView_OpensFromItsAction_ClosesAgain(string view, string setup, string steps)
 	{
 		GameHost.Start(m_DataPath, Path.Combine(m_DataPath, "PhotoLibrary"));
@@ -61,6 +61,10 @@ public class StartTests : GameTest
 			if (step.StartsWith("="))
 			{
 				WaitForView(step.Substring(1), 10f);
+			}
+			else if (step.StartsWith("scroll "))
+			{
+				ScrollTo(step.Substring(7));
 			}
 			else
 			{

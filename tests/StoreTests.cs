@@ -55,7 +55,7 @@ public class StoreTests : GameTest
 	{
 		StartToMainMenu();
 		RewardItemManager.Instance.UnlockNextReward("Bracelet");
-		GameHost.Tap("BraceletCard");
+		TapCard("BraceletCard");
 		WaitForView("CHAIN_VIEW", 8f);
 		GameHost.Tap("NextButton");
 		WaitForView("BEADS_VIEW");
@@ -73,7 +73,7 @@ public class StoreTests : GameTest
 	public void Store_FromLockedTrayItem_HidesGameScene_BuyStaysUnpaid_CloseShowsItAgain()
 	{
 		StartToMainMenu();
-		GameHost.Tap("BraceletCard");
+		TapCard("BraceletCard");
 		WaitForView("CHAIN_VIEW", 8f);
 		GameHost.Tap("ItemContainer_PearlChain");
 		WaitForView("STORE");
