@@ -51,11 +51,6 @@ public class AudioManager : MonoBehaviour
 		}
 	}
 
-	public static bool IsInstanceNull
-	{
-		get { return m_Instance == null; }
-	}
-
 	#endregion
 
 	//*************//

@@ -12,7 +12,6 @@ public class BeadMakerView : View
 	//*************//
 	#region Variables
 
-	private const string BACK_FLOW_ACTION = "CLOSE";
 	private const int BEAD_RENDER_SIZE = 128;
 
 	public BeadMakerTrayController m_ShapeTray;
@@ -70,7 +69,7 @@ public class BeadMakerView : View
 		}
 		else if (button == m_BackButton)
 		{
-			FlowManager.Instance.TriggerAction(BACK_FLOW_ACTION);
+			FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_CLOSE);
 		}
 		else if (button.gameObject == m_ShapeTray.StorePopupArrow)
 		{
@@ -167,7 +166,7 @@ public class BeadMakerView : View
 	{
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
 		parameters.Add(GameConstants.FLOW_NEW_CUSTOM_BEAD_CREATED_KEY, true);
-		FlowManager.Instance.TriggerAction(BACK_FLOW_ACTION, parameters);
+		FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_CLOSE, parameters);
 	}
 
 	#endregion

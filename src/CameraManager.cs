@@ -36,11 +36,6 @@ public class CameraManager : MonoBehaviour
 		}
 	}
 
-	public static bool IsInstanceNull
-	{
-		get { return m_Instance == null; }
-	}
-
 	public Camera MainCamera
 	{
 		get { return m_MainCamera; }

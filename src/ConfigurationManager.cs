@@ -23,11 +23,6 @@ public class ConfigurationManager
 	{
 	}
 
-	public static bool IsInstanceNull
-	{
-		get { return m_Instance == null; }
-	}
-
 	public static ConfigurationManager Instance
 	{
 		get

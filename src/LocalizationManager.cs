@@ -22,11 +22,6 @@ public class LocalizationManager
 	{
 	}
 
-	public static bool IsInstanceNull
-	{
-		get { return m_Instance == null; }
-	}
-
 	public static LocalizationManager Instance
 	{
 		get

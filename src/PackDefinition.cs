@@ -30,11 +30,6 @@ public class PackDefinition
 		get { if (m_Instance == null) { m_Instance = new PackDefinition(); } return m_Instance; }
 	}
 
-	public static bool IsInstanceNull
-	{
-		get { return m_Instance == null; }
-	}
-
 	#endregion
 
 

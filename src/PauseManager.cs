@@ -32,11 +32,6 @@ public class PauseManager : MonoBehaviour
 		}
 	}
 
-	public static bool IsInstanceNull
-	{
-		get { return m_Instance == null; }
-	}
-
 	public bool IsPaused
 	{
 		get { return m_IsPaused; }

@@ -29,11 +29,6 @@ public class SaveManager
 	{
 	}
 
-	public static bool IsInstanceNull
-	{
-		get { return m_Instance == null; }
-	}
-
 	public static SaveManager Instance
 	{
 		get

@@ -36,11 +36,6 @@ namespace TelraTia.Sticker
 			}
 		}
 
-		public static bool IsInstanceNull
-		{
-			get { return m_Instance == null; }
-		}
-
 		#endregion
 
 		//*************//

@@ -9,11 +9,6 @@ public class InAppStoreController
 		get { if (m_Instance == null) { m_Instance = new InAppStoreController(); } return m_Instance; }
 	}
 
-	public static bool IsInstanceNull
-	{
-		get { return m_Instance == null; }
-	}
-
 	public bool HasUserPurchasedProducts()
 	{
 		foreach (PackDefinitionData pack in GameConstants.PAID_PACKS)

@@ -33,11 +33,6 @@ public class SharingManager
 		get { if (m_Instance == null) { m_Instance = new SharingManager(); } return m_Instance; }
 	}
 
-	public static bool IsInstanceNull
-	{
-		get { return m_Instance == null; }
-	}
-
 	public bool CanSendEmail()
 	{
 		return true;

@@ -19,8 +19,6 @@ public class StandInRunner : MonoBehaviour
 		}
 	}
 
-	public static bool IsInstanceNull { get { return m_Instance == null; } }
-
 	private void Awake()
 	{
 		m_Instance = this;

@@ -90,7 +90,7 @@ public class BeadsTests : JewelryTest
 		StartChains();
 		Assert.Equal(TrayController.eTrayState.SHOWN, Tray.State);
 		Assert.Equal(6, Tray.ScrollItemController.ScrollData.m_ComponentList.Count);
-		Assert.StartsWith("GoldChain", GameHost.Find("GoldChain").renderer.sharedMaterial.name);
+		Assert.StartsWith("GoldChain", GameHost.Find("GoldChain").GetComponent<Renderer>().sharedMaterial.name);
 		Assert.Equal("PinkCord", Necklaces.Necklaces[0].m_Chain.m_Id);
 
 		GameHost.Tap("BlueNylon");

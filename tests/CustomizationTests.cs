@@ -12,6 +12,12 @@ public class CustomizationTests : JewelryTest
 		return Necklaces.Necklaces[necklace].m_Chain.m_DecorationAnchorPoint;
 	}
 
+	// The decorations placed on the necklace's anchor
+	private static string[] Decorations(int necklace = 0)
+	{
+		return Anchor(necklace).GetComponentsInChildren<TelraTia.TransformableController>().Select(decoration => decoration.name).ToArray();
+	}
+
 	private static Vector3 SafeZone(int necklace = 0)
 	{
 		return GameHost.ScreenPosition(Necklaces.Necklaces[necklace].m_Chain.m_SafeZone.gameObject);
@@ -72,14 +78,13 @@ public class CustomizationTests : JewelryTest
 	{
 		StartDecorations("Earrings");
 		GameHost.Tap("BlueFeather");
-		Assert.Equal("BlueFeather(Clone)", Anchor(0).GetChild(0).name);
+		Assert.Equal(new[] { "BlueFeather(Clone)" }, Decorations(0));
 		Assert.True(Logged("[SFX] EVMEVANJP_SFX_Ornaments_Being_Placed"));
 		GameHost.Tap("PinkFeather");
-		Assert.Equal("PinkFeather(Clone)", Anchor(1).GetChild(0).name);
+		Assert.Equal(new[] { "PinkFeather(Clone)" }, Decorations(1));
 		GameHost.Tap("RainbowFeather");
 		GameHost.Step();
-		Assert.Equal("RainbowFeather(Clone)", Anchor(0).GetChild(0).name);
-		Assert.Equal(1, Anchor(0).childCount);
+		Assert.Equal(new[] { "RainbowFeather(Clone)" }, Decorations(0));
 	}
 
 	[Fact]
@@ -101,12 +106,12 @@ public class CustomizationTests : JewelryTest
 		Hold("MoonPendant", outside);
 		Assert.Equal(0.5f, DraggedAlpha("MoonPendant"));
 		Release(outside);
-		Assert.Equal(0, Anchor().childCount);
+		Assert.Empty(Decorations());
 
 		Hold("MoonPendant", SafeZone());
 		Assert.Equal(1f, DraggedAlpha("MoonPendant"));
 		Release(SafeZone());
-		Assert.Equal("MoonPendant(Clone)", Anchor().GetChild(0).name);
+		Assert.Equal(new[] { "MoonPendant(Clone)" }, Decorations());
 	}
 
 	[Fact]
@@ -118,7 +123,7 @@ public class CustomizationTests : JewelryTest
 		GameHost.Drag("StarOrnament", drop);
 
 		Transform anchor = Anchor();
-		Assert.Equal("StarOrnament(Clone)", anchor.GetChild(0).name);
+		Assert.Equal(new[] { "StarOrnament(Clone)" }, Decorations());
 		Vector2 rail = chain.m_DecorationRailBezier.ClosestPointOnBezier(anchor.position);
 		Assert.True(Vector2.Distance(rail, anchor.position) < 1f);
 		Assert.Equal(drop.x, GameHost.ScreenPosition(anchor.gameObject).x, 0.1 * drop.x);
@@ -133,12 +138,12 @@ public class CustomizationTests : JewelryTest
 		Vector3 before = Anchor().position;
 		Vector3 along = GameHost.ScreenPosition(Necklaces.Necklaces[0].m_Chain.m_DecorationRailBezier.m_EndControlPoint.gameObject);
 		GameHost.Drag("FlowerOrnament(Clone)", along);
-		Assert.Equal("FlowerOrnament(Clone)", Anchor().GetChild(0).name);
+		Assert.Equal(new[] { "FlowerOrnament(Clone)" }, Decorations());
 		Assert.NotEqual(before, Anchor().position);
 
 		GameHost.Drag("FlowerOrnament(Clone)", OFF);
 		GameHost.Step();
-		Assert.Equal(0, Anchor().childCount);
+		Assert.Empty(Decorations());
 		Assert.True(Logged("[SFX] EVMEVANJP_Jewelry_SFX_BeadRemoved"));
 	}
 

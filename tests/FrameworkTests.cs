@@ -182,7 +182,7 @@ public class FrameworkTests : GameTest
 	[Fact]
 	public void CreationItems_SavedReloadedRemovedAndRenumberedOnDisk()
 	{
-		Color[] colors = { new Color(1f, 0f, 0f), new Color(0f, 1f, 0f), new Color(0f, 0f, 1f) };
+		Color[] colors = { new Color(1f, 0f, 0f, 1f), new Color(0f, 1f, 0f, 1f), new Color(0f, 0f, 1f, 1f) };
 		for (int i = 0; i < 3; i++)
 		{
 			JewelryCreationItemManager.Instance.AddToGallery(Tex(colors[i], 4, 2), new Dictionary<string, object> {

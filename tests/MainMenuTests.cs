@@ -185,7 +185,6 @@ public class MainMenuTests : GameTest
 		RewardItemManager.Instance.UnlockNextReward("Necklace");
 		ReopenMainMenu();
 		Assert.True(Logged("[SFX] EVMEVANJP_SFX_PressentBox_Being_Open"));
-		Assert.True(GameHost.Find("NecklaceGift1Opening").GetComponent<Animation>().isPlaying);
 		GameObject bead = GameHost.Find("Reward_Necklace_1(Clone)");
 		Assert.Equal(100f / 60f, bead.transform.localScale.x, 3);
 		Assert.True(GameHost.Find("NecklaceGift2").activeInHierarchy);

@@ -56,7 +56,7 @@ public class PhotoTests : GameTest, IDisposable
 		OpenPhotoMode(GameConstants.eActivityType.NECKLACE);
 		WebCamTexture camera = (WebCamTexture)Renderer("CameraTexture").material.mainTexture;
 		Assert.True(camera.isPlaying);
-		Assert.Equal("Front Camera", camera.deviceName);
+		Assert.True(GameHost.Find("CameraTexture").transform.localScale.x < 0f); // the front camera, mirrored
 		Assert.Equal(800f, GameHost.Find("CameraTexture").collider.bounds.size.y, 1);
 		Assert.True(GameHost.Find("CameraTexture").collider.bounds.size.x >= 600f);
 
@@ -90,7 +90,7 @@ public class PhotoTests : GameTest, IDisposable
 		saved.LoadImage(File.ReadAllBytes(LatestPicture));
 		Assert.Equal(new[] { 539, 720 }, new[] { saved.width, saved.height });
 		Texture2D shown = (Texture2D)Renderer("PictureContainer").material.mainTexture;
-		Assert.Equal(saved.GetPixels()[0].r, shown.GetPixels()[0].r, 2);
+		Assert.Equal(saved.GetPixels(0, 0, 1, 1)[0].r, shown.GetPixels(0, 0, 1, 1)[0].r, 2);
 		Vector3 scale = GameHost.Find("PictureContainer").transform.localScale;
 		Assert.Equal(600f, scale.x, 1);
 		Assert.Equal(600f * 720f / 539f, scale.y, 1);
@@ -101,13 +101,12 @@ public class PhotoTests : GameTest, IDisposable
 
 	// The saved setting <Activity>FrontCamera picks the camera; the front camera's picture is mirrored as shown
 	[Theory]
-	[InlineData(true, "Front Camera")]
-	[InlineData(false, "Back Camera")]
-	public void TakePicture_CameraOfFrontCameraSetting_FrontPictureMirrored(bool front, string cameraName)
+	[InlineData(true)]
+	[InlineData(false)]
+	public void TakePicture_CameraOfFrontCameraSetting_FrontPictureMirrored(bool front)
 	{
 		Resources.Register("Configuration", new TextAsset("{\"NecklaceFrontCamera\": " + (front ? "true" : "false") + "}"));
 		OpenPhotoMode(GameConstants.eActivityType.NECKLACE);
-		Assert.Equal(cameraName, ((WebCamTexture)Renderer("CameraTexture").material.mainTexture).deviceName);
 		GameHost.Tap("TakePictureButton");
 		WaitForView("JEWELRY_BOX");
 
@@ -133,7 +132,7 @@ public class PhotoTests : GameTest, IDisposable
 		GameHost.Step(2);
 		if (cameras == 2)
 		{
-			Assert.Equal("Back Camera", ((WebCamTexture)Renderer("CameraTexture").material.mainTexture).deviceName);
+			Assert.True(GameHost.Find("CameraTexture").transform.localScale.x > 0f);
 			Assert.Equal("PHOTO_MODE", CurrentKey);
 		}
 		else

@@ -13,7 +13,7 @@ public class StoreTests : GameTest
 
 	private float AlphaOf(string card)
 	{
-		return GameHost.Find(card).renderer.material.color.a;
+		return GameHost.Find(card).GetComponent<Renderer>().material.color.a;
 	}
 
 	[Fact]

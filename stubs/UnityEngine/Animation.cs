@@ -60,8 +60,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying { get { return m_Current != null; } }
-
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			m_Clips[newName] = clip;

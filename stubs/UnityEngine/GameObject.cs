@@ -43,7 +43,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_Transform; } }
 		public int layer { get { return m_Layer; } set { m_Layer = value; } }
 
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 

@@ -54,8 +54,6 @@ namespace UnityEngine
 			m_Pixels[i + 3] = m_Format == TextureFormat.RGB24 ? (byte)255 : ToByte(color.a);
 		}
 
-		public Color[] GetPixels() { return GetPixels(0, 0, m_Width, m_Height); }
-
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
 		{
 			Color[] colors = new Color[blockWidth * blockHeight];

@@ -65,7 +65,6 @@ namespace UnityEngine
 			}
 		}
 
-		public string deviceName { get { return m_DeviceName; } }
 		public int requestedWidth { get { return m_RequestedWidth; } }
 		public int requestedHeight { get { return m_RequestedHeight; } }
 		public bool isPlaying { get { return m_IsPlaying; } }
