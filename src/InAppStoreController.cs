@@ -1,5 +1,5 @@
-// Stand-in for the studio's store controller (InAppStoreController): tells whether the user bought anything
-// from the billing stand-in (InAppStore).
+// The studio's store controller: tells whether the user bought a paid pack or the bundle, as the billing service
+// (InAppStore) knows it.
 public class InAppStoreController
 {
 	private static InAppStoreController m_Instance = null;
