@@ -2,7 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 // The bead maker: the player picks a bead shape in the tray (a snapped, unlocked shape) and an icon, sees the bead in
-// the preview and confirms: the bead is rendered and saved as a custom bead, then the beads view opens again with it.
+// the preview and confirms: the bead is rendered and saved as a custom bead, then the beads view opens again with it
+// (Confirm on a locked shape opens the store instead).
 // While the activity's challenge is current, the challenge icon shows its reward; making a bead completes it: the
 // popup shows the payoff, then the reward is unlocked.
 public class BeadMakerView : View
@@ -63,17 +64,17 @@ public class BeadMakerView : View
 			return;
 		}
 
-		if (button == m_ConfirmButton)
+		// A locked shape (the store arrow is up) goes to the store, by the arrow as by Confirm; an unlocked one is saved
+		if (button == m_ConfirmButton || button.gameObject == m_ShapeTray.StorePopupArrow)
 		{
-			SaveBead();
+			if (!GenericFunctions.GoToStoreIfLocked(m_ShapeTray.ScrollItemController.SelectedDataItem.m_ItemId) && button == m_ConfirmButton)
+			{
+				SaveBead();
+			}
 		}
 		else if (button == m_BackButton)
 		{
 			FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_CLOSE);
-		}
-		else if (button.gameObject == m_ShapeTray.StorePopupArrow)
-		{
-			GenericFunctions.GoToStoreIfLocked(m_ShapeTray.ScrollItemController.SelectedDataItem.m_ItemId);
 		}
 		else if (m_IconButtons.Contains(button))
 		{

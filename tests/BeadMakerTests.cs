@@ -50,7 +50,7 @@ public class BeadMakerTests : JewelryTest
 	}
 
 	[Fact]
-	public void ALockedShape_ShowsTheStoreArrow_AndIsNotPicked()
+	public void ALockedShape_ShowsTheStoreArrow_AndIsNotPicked_ConfirmOpensTheStoreSavingNothing()
 	{
 		StartBeads();
 		OpenBeadMaker();
@@ -61,9 +61,10 @@ public class BeadMakerTests : JewelryTest
 		Assert.Equal("Circle(Clone)", BeadMaker.m_PreviewBead.GetComponentInChildren<BeadShape>().name);
 		Assert.True(BeadMaker.m_ShapeTray.StorePopupArrow.activeSelf);
 
-		GameHost.Tap("StoreArrow");
+		GameHost.Tap("ConfirmBeadButton");
 		WaitForView("STORE");
 		Assert.True(Logged("Store: NecklacePack"));
+		Assert.Empty(BeadCreationItemManager.Instance.CreationItems);
 	}
 
 	[Fact]
