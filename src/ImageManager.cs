@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -8,17 +9,33 @@ public class ImageManager
 	// Public
 	//*************//
 	#region Public
-	// The renderer is not rebuilt: the render is a texture of the asked size filled with the camera's background colour.
+	// Renders the camera, then each additional camera, into a render texture and reads its pixels into a new texture.
 	public static Texture2D RenderToTexture(Camera camera, int width, int height, TextureFormat textureFormat, RenderTextureFormat renderTextureFormat, Camera[] additionalCameras = null, bool disableCameras = true, bool mipmap = false)
 	{
-		Texture2D texture = new Texture2D(width, height, textureFormat, mipmap);
-		Color[] pixels = new Color[width * height];
-		for (int i = 0; i < pixels.Length; i++)
+		List<Camera> cameras = new List<Camera>() { camera };
+		if (additionalCameras != null)
 		{
-			pixels[i] = camera.backgroundColor;
+			cameras.AddRange(additionalCameras);
 		}
-		texture.SetPixels(pixels);
+
+		RenderTexture target = new RenderTexture(width, height, 24, renderTextureFormat);
+		foreach (Camera renderCamera in cameras)
+		{
+			renderCamera.targetTexture = target;
+			renderCamera.Render();
+			renderCamera.targetTexture = null;
+			if (disableCameras)
+			{
+				renderCamera.enabled = false;
+			}
+		}
+
+		RenderTexture.active = target;
+		Texture2D texture = new Texture2D(width, height, textureFormat, mipmap);
+		texture.ReadPixels(new Rect(0, 0, width, height), 0, 0, mipmap);
 		texture.Apply(mipmap);
+		RenderTexture.active = null;
+		target.Release();
 		return texture;
 	}
 

@@ -1,5 +1,8 @@
 // Stand-in for UnityEngine.Camera (Unity 4 API): an orthographic camera over the whole Screen (768 x 1024) that
-// converts between screen and world points. Nothing is drawn.
+// converts between screen and world points. Nothing is drawn: Render clears the target texture to the background
+// colour.
+using System.Linq;
+
 namespace UnityEngine
 {
 	public enum CameraClearFlags
@@ -22,6 +25,7 @@ namespace UnityEngine
 		private float m_NearClipPlane = 0.3f;
 		private float m_FarClipPlane = 1000f;
 		private int m_CullingMask = -1;
+		private RenderTexture m_TargetTexture = null;
 		#endregion
 
 		public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
@@ -32,6 +36,12 @@ namespace UnityEngine
 		public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
 		public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
 		public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
+		public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
+
+		public void Render()
+		{
+			m_TargetTexture.m_Pixels.SetPixels(Enumerable.Repeat(m_BackgroundColor, m_TargetTexture.width * m_TargetTexture.height).ToArray());
+		}
 
 		// Screen pixels (origin bottom left; z = distance in front of the camera) to the world.
 		public Vector3 ScreenToWorldPoint(Vector3 position)

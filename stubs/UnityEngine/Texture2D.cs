@@ -80,6 +80,12 @@ namespace UnityEngine
 			}
 		}
 
+		// The pixels of the active render target (RenderTexture.active), from its rectangle source.
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+		{
+			SetPixels(destX, destY, (int)source.width, (int)source.height, RenderTexture.active.m_Pixels.GetPixels((int)source.x, (int)source.y, (int)source.width, (int)source.height));
+		}
+
 		// Nothing to upload: the pixels are already what GetPixels returns.
 		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
 		#endregion
