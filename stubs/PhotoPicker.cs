@@ -3,7 +3,7 @@
 // (SharingManager.PhotoLibraryPath: env EJP_PHOTO_LIBRARY) and answers a frame later, as the device does, through
 // SendMessage to the object named by RegisterPhotoPickerCallbacks: ChoosePhotoSucceed "width;height" (then
 // PhotoModuleBindTexture fills the texture of that native id with the image's pixels), or ChoosePhotoCancel
-// when the library holds no image.
+// when the library holds no image or the device refuses it (SharingManager.PhotosRestricted).
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -50,7 +50,7 @@ public static class PhotoPicker
 			return;
 		}
 
-		string file = Directory.Exists(SharingManager.PhotoLibraryPath) ? Directory.GetFiles(SharingManager.PhotoLibraryPath)
+		string file = !SharingManager.PhotosRestricted && Directory.Exists(SharingManager.PhotoLibraryPath) ? Directory.GetFiles(SharingManager.PhotoLibraryPath)
 			.Where(path => IMAGE_EXTENSIONS.Contains(Path.GetExtension(path).ToLowerInvariant()))
 			.OrderByDescending(path => File.GetLastWriteTimeUtc(path)).ThenBy(path => path).FirstOrDefault() : null;
 		Texture2D image = new Texture2D(0, 0);

@@ -16,6 +16,7 @@ public class PhotoTests : GameTest, IDisposable
 	public new void Dispose()
 	{
 		WebCamTexture.DeviceCountSetting = null;
+		SharingManager.PhotosRestricted = false;
 		Resources.Register("Configuration", null);
 		base.Dispose();
 	}
@@ -158,6 +159,19 @@ public class PhotoTests : GameTest, IDisposable
 		Assert.Equal(new Color(1f, 0f, 0f, 1f), shown.GetPixel(0, 0));
 		Assert.False(File.Exists(LatestPicture));
 		Assert.True(Logged("InGameResult_JewelryBox_PictureType {Value, Album}"));
+	}
+
+	[Fact]
+	public void ChooseFromAlbum_LibraryRefused_NoPhotoHandedOver_PhotoModeStays()
+	{
+		SharingManager.PhotosRestricted = true;
+		Directory.CreateDirectory(Path.Combine(m_DataPath, "PhotoLibrary"));
+		File.WriteAllBytes(Path.Combine(m_DataPath, "PhotoLibrary", "beach.png"), new Texture2D(30, 20).EncodeToPNG());
+		OpenPhotoMode(GameConstants.eActivityType.NECKLACE);
+		GameHost.Tap("AlbumButton");
+		GameHost.Wait(1f);
+		Assert.Equal("PHOTO_MODE", CurrentKey);
+		Assert.False(Logged("InGameResult_JewelryBox_PictureType"));
 	}
 
 	private List<TelraTia.Sticker.DroppedItem> Stickers()
