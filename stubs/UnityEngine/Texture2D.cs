@@ -54,8 +54,6 @@ namespace UnityEngine
 			m_Pixels[i + 3] = m_Format == TextureFormat.RGB24 ? (byte)255 : ToByte(color.a);
 		}
 
-		public Color[] GetPixels() { return GetPixels(0, 0, m_Width, m_Height); }
-
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
 		{
 			Color[] colors = new Color[blockWidth * blockHeight];
@@ -80,6 +78,12 @@ namespace UnityEngine
 					SetPixel(x + i, y + j, colors[j * blockWidth + i]);
 				}
 			}
+		}
+
+		// The pixels of the active render target (RenderTexture.active), from its rectangle source.
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+		{
+			SetPixels(destX, destY, (int)source.width, (int)source.height, RenderTexture.active.m_Pixels.GetPixels((int)source.x, (int)source.y, (int)source.width, (int)source.height));
 		}
 
 		// Nothing to upload: the pixels are already what GetPixels returns.
