@@ -208,11 +208,37 @@ public static class GameHost
 	#endregion
 
 	//*************//
+	// Application
+	//*************//
+	#region Application
+
+	// The app goes to the background: it loses the focus, then it is paused.
+	public static void Pause()
+	{
+		Engine.SendToAll("OnApplicationFocus", false);
+		Engine.SendToAll("OnApplicationPause", true);
+	}
+
+	// The app comes back: it is unpaused, then it has the focus again.
+	public static void Resume()
+	{
+		Engine.SendToAll("OnApplicationPause", false);
+		Engine.SendToAll("OnApplicationFocus", true);
+	}
+
+	public static void Quit()
+	{
+		Engine.SendToAll("OnApplicationQuit", null);
+	}
+
+	#endregion
+
+	//*************//
 	// Commands
 	//*************//
 	#region Commands
 
-	// One command: tap NAME | drag NAME to NAME | drag NAME to X Y | wait SECONDS | key escape | look | quit.
+	// One command: tap NAME | drag NAME to NAME | drag NAME to X Y | wait SECONDS | key escape | look | pause | resume | quit.
 	// Returns false on quit.
 	public static bool Execute(string line)
 	{
@@ -245,10 +271,17 @@ public static class GameHost
 			case "look":
 				Console.WriteLine(Look());
 				break;
+			case "pause":
+				Pause();
+				break;
+			case "resume":
+				Resume();
+				break;
 			case "quit":
+				Quit();
 				return false;
 			default:
-				Console.WriteLine("commands: tap NAME | drag NAME to NAME | drag NAME to X Y | wait SECONDS | key escape | look | quit");
+				Console.WriteLine("commands: tap NAME | drag NAME to NAME | drag NAME to X Y | wait SECONDS | key escape | look | pause | resume | quit");
 				break;
 		}
 		return true;
@@ -271,6 +304,7 @@ public static class GameHost
 				Console.WriteLine(e.Message);
 			}
 		}
+		Quit();
 	}
 
 	#endregion

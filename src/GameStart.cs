@@ -46,5 +46,20 @@ public class GameStart : MonoBehaviour
 		flow.TriggerAction(START_ACTION);
 	}
 
+	private void OnApplicationPause(bool pause)
+	{
+		FlurryTracking_Android.OnApplicationPause(pause);
+	}
+
+	private void OnApplicationQuit()
+	{
+		FlurryTracking_Android.OnApplicationQuit();
+	}
+
+	private void OnDestroy()
+	{
+		FlurryTracking_Android.Cleanup();
+	}
+
 	#endregion
 }

@@ -186,6 +186,18 @@ namespace UnityEngine
 			return false;
 		}
 
+		// An application message (OnApplicationFocus, OnApplicationPause, OnApplicationQuit) to the active scripts that declare it.
+		public static void SendToAll(string message, object value)
+		{
+			foreach (MonoBehaviour behaviour in m_Behaviours.ToArray())
+			{
+				if (behaviour.IsRunning)
+				{
+					Send(behaviour, message, value);
+				}
+			}
+		}
+
 		private static object Invoke(object target, MethodInfo method, object[] args)
 		{
 			try

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.MonoBehaviour (Unity 4 API): the base of the game's scripts. The engine calls its
 // messages by name (private too, the most-derived declaration): Awake, OnEnable, Start, Update, LateUpdate,
-// OnDisable, OnDestroy; see Engine. Coroutines run in Engine.Step.
+// OnDisable, OnDestroy, and OnApplicationFocus/Pause/Quit as the host sends them; see Engine. Coroutines run in
+// Engine.Step.
 using System;
 using System.Collections;
 using System.Reflection;

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.WebCamTexture/WebCamDevice (Unity 4 API): camera devices whose frames are a generated
 // picture (a gradient whose colours depend on the device and the frame), so that a taken picture has real pixels.
 // The devices: a front and a back camera; how many is set by WebCamTexture.DeviceCountSetting (stand-in only)
-// or else the environment variable EJP_CAMERA_COUNT.
+// or else the environment variable EJP_CAMERA_COUNT. Playing, pausing and stopping a camera is logged.
 namespace UnityEngine
 {
 	public struct WebCamDevice
@@ -75,9 +75,9 @@ namespace UnityEngine
 		public override int width { get { return !m_HasPlayed ? 16 : (m_RequestedWidth > 0 ? m_RequestedWidth : DEFAULT_WIDTH); } }
 		public override int height { get { return !m_HasPlayed ? 16 : (m_RequestedHeight > 0 ? m_RequestedHeight : DEFAULT_HEIGHT); } }
 
-		public void Play() { m_IsPlaying = true; m_HasPlayed = true; }
-		public void Pause() { m_IsPlaying = false; m_PausedFrame = Time.frameCount; }
-		public void Stop() { m_IsPlaying = false; m_PausedFrame = Time.frameCount; }
+		public void Play() { m_IsPlaying = true; m_HasPlayed = true; Debug.Log("Camera: " + m_DeviceName + " plays"); }
+		public void Pause() { m_IsPlaying = false; m_PausedFrame = Time.frameCount; Debug.Log("Camera: " + m_DeviceName + " paused"); }
+		public void Stop() { m_IsPlaying = false; m_PausedFrame = Time.frameCount; Debug.Log("Camera: " + m_DeviceName + " stopped"); }
 
 		//*************//
 		// Frames
