@@ -135,7 +135,11 @@ public static class GameHost
 	public static GameObject FindOnScreen(string name)
 	{
 		Collider touchable = Touchables().FirstOrDefault(c => c.name == name && OnScreen(ScreenPosition(c.gameObject)));
-		GameObject found = touchable != null ? touchable.gameObject : GameObject.Find(name);
+		if (touchable != null)
+		{
+			return touchable.gameObject;
+		}
+		GameObject found = GameObject.Find(name);
 		return found != null && OnScreen(ScreenPosition(found)) ? found : null;
 	}
 

@@ -225,10 +225,11 @@ public static partial class Scenes
 			GameObject data = Go("BeadsTemplate", root, 0f, 4000f);
 			data.AddComponent<BeadsScrollData>();
 			// The "create beads" item first: tapped, it opens the bead maker
-			GameObject create = Go("CreateBeadsButton", Go("Item_CreateBeadsButton", data));
-			Material(create);
+			GameObject createItem = Go("Item_CreateBeadsButton", data);
+			GameObject create = Go("CreateBeadsButton", createItem);
 			Box(create, BEAD_SIZE, BEAD_SIZE);
-			Add<ScrollDataItem>(create.transform.parent.gameObject, "m_ItemId", "CreateBeadsButton", "m_ToBeDisplayed", create);
+			Material(create);
+			Add<ScrollDataItem>(createItem, "m_ItemId", "CreateBeadsButton", "m_ToBeDisplayed", create);
 			for (int i = 0; i < BEADS.Length; ++i)
 			{
 				TrayBead(data, BEADS[i], i == 0 ? typeof(StaticBead) : i == 2 ? typeof(MirrorBead) : typeof(Bead));
