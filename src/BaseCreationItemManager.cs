@@ -84,7 +84,7 @@ public abstract class BaseCreationItemManager
         camera.backgroundColor = renderParameters.m_BackgroundColor;
         camera.orthographic = true;
         camera.orthographicSize = (float) renderParameters.m_FullResObjectHeight * 0.5f;
-        camera.aspect = (float) renderParameters.m_FullResObjectHeight / (float) renderParameters.m_FullResObjectWidth;
+        camera.aspect = (float) renderParameters.m_FullResObjectWidth / (float) renderParameters.m_FullResObjectHeight;
         camera.nearClipPlane = float.MinValue;
         camera.farClipPlane = float.MaxValue;
         camera.cullingMask = 1 << jewelryLayer;
@@ -109,7 +109,7 @@ public abstract class BaseCreationItemManager
         cameraPos.z = -100;
         camera.transform.position = cameraPos;
         camera.orthographicSize = (float) renderParameters.m_ThumbnailObjectHeight * 0.5f;
-        camera.aspect = (float) renderParameters.m_ThumbnailObjectHeight / (float) renderParameters.m_ThumbnailObjectWidth;
+        camera.aspect = (float) renderParameters.m_ThumbnailObjectWidth / (float) renderParameters.m_ThumbnailObjectHeight;
 
         Texture2D thumbnail = ImageManager.RenderToTexture(camera, renderParameters.m_ThumbnailWidth, renderParameters.m_ThumbnailHeight, TextureFormat.ARGB32, RenderTextureFormat.ARGB32);
 

@@ -62,10 +62,13 @@ public class CameraTexture : MonoBehaviour
 	}
 	void Update()
 	{
-		UpdateCameraAngle();
+		if(!m_IsPortrait)
+		{
+			UpdateCameraAngle();
+		}
 	}
 
-	void ApplicationPause(bool pause) 
+	void OnApplicationPause(bool pause) 
 	{
 		if(!pause)
 		{
@@ -93,6 +96,7 @@ public class CameraTexture : MonoBehaviour
 			if(m_CurrentState == eStates.CameraPaused && m_WebcamTexture != null)
 			{
 				m_WebcamTexture.Play();
+				m_CurrentState = eStates.CameraIsCapturing;
 			}
 			else 
 			{
@@ -191,8 +195,8 @@ public class CameraTexture : MonoBehaviour
 		}
 		else
 		{
-			picture = new Texture2D(m_WebcamTexture.requestedWidth, m_WebcamTexture.requestedHeight, TextureFormat.RGB24, false);
-			colors = m_WebcamTexture.GetPixels(0,0, m_WebcamTexture.requestedWidth, m_WebcamTexture.requestedHeight);
+			picture = new Texture2D(m_WebcamTexture.width, m_WebcamTexture.height, TextureFormat.RGB24, false);
+			colors = m_WebcamTexture.GetPixels(0,0, m_WebcamTexture.width, m_WebcamTexture.height);
 		}
 
 		if(Vector3.Dot(transform.up, Vector3.up) < 0f && !m_IsPortrait || Vector3.Dot(transform.right, Vector3.up) < 0f && m_IsPortrait)
@@ -426,6 +430,7 @@ public class CameraTexture : MonoBehaviour
 		if(m_CurrentCameraName != m_DevicesList[aDeviceId].name)
 		{
 			GetCameraResolution(aDeviceId == m_FrontCamDeviceId);
+			Destroy(m_WebcamTexture);
 			m_WebcamTexture = new WebCamTexture(m_DevicesList[aDeviceId].name, m_WebCamTextureWidth, m_WebCamTextureHeight, m_WebCamTextureFPS);
 			m_CurrentCameraName = m_DevicesList[aDeviceId].name;
 		}

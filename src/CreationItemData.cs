@@ -242,7 +242,7 @@ public class CreationItemData
 		string filepath;
 		filepath = Path.Combine(m_SavePath, string.Format(DATA_FILE_PATH, m_ItemIndex));
 		
-		using (FileStream fs = File.Open(filepath, FileMode.OpenOrCreate)){
+		using (FileStream fs = File.Open(filepath, FileMode.Create)){
 			using (BinaryWriter w = new BinaryWriter(fs)){
 				w.Write(m_type.ToString());
                 w.Write(m_FullResNumber);

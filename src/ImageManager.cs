@@ -36,6 +36,7 @@ public class ImageManager
 		texture.Apply(mipmap);
 		RenderTexture.active = null;
 		target.Release();
+		Object.Destroy(target);
 		return texture;
 	}
 

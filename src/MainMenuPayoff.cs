@@ -244,6 +244,8 @@ public class MainMenuPayoff : Observer
 	private IEnumerator TimedDestroy(GameObject go, float seconds) {
 		yield return new WaitForSeconds(seconds);
 		m_TargetItem.gameObject.SetActive(true);
+		Destroy(m_Photo.material.mainTexture);
+		Destroy(m_Photo.material);
 		Destroy(go);
 	}
 

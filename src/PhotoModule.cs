@@ -85,13 +85,13 @@ public class PhotoModule : Observer
 			StartCoroutine("WaitToRefreshCameraCaptureAvailability");
 		}
 		
-		OnApplicationVisible();
+		OnApplicationVisible(!pause);
 	}	
 	
 	
 	private void OnApplicationFocus(bool focus)
 	{
-		OnApplicationVisible();
+		OnApplicationVisible(focus);
 	}	
 	
 	public override void OnNotify (ISubject aSubject, object aArgs)
@@ -278,11 +278,18 @@ public class PhotoModule : Observer
 		}
 	}
 
-	private void OnApplicationVisible()
+	private void OnApplicationVisible(bool visible)
 	{
-		if(m_CameraTexture != null)
+		if(m_CameraTexture != null && m_CameraTexture.WebCamTexture != null && m_CameraTexture.WebCamTexture.isPlaying != visible)
 		{
-			PauseCameraCapture();
+			if(visible)
+			{
+				StartCameraCapture();
+			}
+			else
+			{
+				PauseCameraCapture();
+			}
 		}
 
 	}

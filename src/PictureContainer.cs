@@ -107,6 +107,7 @@ public class PictureContainer : MonoBehaviour {
         // Assign custom material to photo container if required
         if(m_CameraTextureMaterial)
         {
+            Destroy(renderer.material);
             renderer.material = m_CameraTextureMaterial;
         }
 

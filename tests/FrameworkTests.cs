@@ -196,6 +196,12 @@ public class FrameworkTests : GameTest
 		Renew(typeof(JewelryCreationItemManager), typeof(BeadCreationItemManager));
 		CreationItemData bead = BeadCreationItemManager.Instance.GetGalleryItem(0);
 		Assert.Equal(new[] { "Heart", "Star" }, new[] { bead.Shape, bead.IconName });
+		// Its image lost, its data file stays: a new bead without icon takes its index
+		File.Delete(Path.Combine(m_DataPath, "Beads", "Thumbnail_0.png"));
+		Renew(typeof(BeadCreationItemManager));
+		BeadCreationItemManager.Instance.AddToGallery(Tex(colors[1], 4, 4), new Dictionary<string, object> { { CreationItemData.SHAPE_PARAM, "Heart" } });
+		Renew(typeof(BeadCreationItemManager));
+		Assert.Null(BeadCreationItemManager.Instance.GetGalleryItem(0).IconName);
 		JewelryCreationItemManager jewels = JewelryCreationItemManager.Instance;
 		Assert.Equal(3, jewels.CreationItems.Count);
 		CreationItemData second = jewels.GetGalleryItem(1);

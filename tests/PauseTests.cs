@@ -27,12 +27,27 @@ public class PauseTests : GameTest, IDisposable
 		Assert.True(Logged("[VO] Mainmenu/EvmevanJP_MainMenu_Inactivity2"));
 	}
 
-	// The cameras are gone on return (as when the camera is refused meanwhile): the refresh stops the capture
+	// The capture is paused in the background and plays on return, also when only the focus goes and comes back (a
+	// system popup over the app); the cameras are gone on return (as when the camera is refused meanwhile): the
+	// refresh stops the capture
 	[Fact]
-	public void PauseInPhotoMode_PausesCapture_ResumeRefreshesCameras()
+	public void PauseInPhotoMode_PausesCapture_ResumePlaysIt_ResumeRefreshesCameras()
 	{
 		StartToMainMenu();
 		MakeBracelet();
+		WebCamTexture camera = (WebCamTexture)GameHost.Find("CameraTexture").GetComponent<Renderer>().material.mainTexture;
+		GameHost.Pause();
+		Assert.False(camera.isPlaying);
+		GameHost.Resume();
+		GameHost.Step(2);
+		Assert.True(camera.isPlaying);
+		for (int i = 0; i < 2; ++i)
+		{
+			Engine.SendToAll("OnApplicationFocus", false);
+			Assert.False(camera.isPlaying);
+			Engine.SendToAll("OnApplicationFocus", true);
+			Assert.True(camera.isPlaying);
+		}
 		GameHost.Pause();
 		Assert.True(Logged("Camera: Front Camera paused"));
 		WebCamTexture.DeviceCountSetting = 0;
