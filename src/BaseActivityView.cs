@@ -242,7 +242,7 @@ public class BaseActivityView : View {
 	{
 		base.OnNotify (subject, args);
 		
-		if(PersistantObjetManager.Instance.UI.m_NextButton.IsFired(subject, args))
+		if(null != PersistantObjetManager.Instance.UI.m_NextButton && PersistantObjetManager.Instance.UI.m_NextButton.IsFired(subject, args))
 		{
 			GoToNextScene();
 		}

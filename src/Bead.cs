@@ -242,12 +242,12 @@ public class Bead : Subject, ITouchable
     {
 		if( m_TouchComponent.m_TouchComponentState == TouchableComponent.TouchableComponentState.TouchEnded )
 		{
-	        m_IsDragged = false;
-
 			if (m_IsEnabled && m_IsDragged)
 			{
 				SetPosition(evt);
 			}
+
+	        m_IsDragged = false;
 
 			if (!m_IsNewBead)
 			{

@@ -112,6 +112,12 @@ public class BeadsView : BaseActivityView
 		{
 			m_NewCustomBeadAnimation.m_OnAnimationComplete -= OnNewCustomBeadAnimationComplete;
 		}
+
+		if (!VOController.IsInstanceNull)
+		{
+			VOController.Instance.m_OnQueuedVOsEnded -= StartSecondOnViewOpenedVOTimer;
+			VOController.Instance.m_OnQueuedVOsEnded -= m_InactivityTimer.Start;
+		}
 	}
 
 	protected override void Update()

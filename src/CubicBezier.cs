@@ -79,7 +79,7 @@ public class CubicBezier : MonoBehaviour
 			}
 		}
 
-		return (float)m_Points.IndexOf(chosenPoint) / (float)m_Points.Count;
+		return (float)m_Points.IndexOf(chosenPoint) / (float)(m_Points.Count - 1);
 	}
 	
 	public Vector2 ClosestPointOnBezier(Vector2 point)

@@ -122,10 +122,10 @@ public class JewelryCustomizationView : BaseActivityView
 					m_AnchorPoints.Add(transform);
 				}
 			}
+			PersistantObjetManager.Instance.NecklaceController.DisableAllBeads();
 		}
 
 		m_StickerPath = m_StickerPath + PersistantObjetManager.Instance.ActivityType.ToString().EnumToAssetName() + "/";
-		PersistantObjetManager.Instance.NecklaceController.DisableAllBeads();
 
 		GameObject obj = new GameObject("DummyTransformableController");
 		obj.transform.parent = PersistantObjetManager.Instance.gameObject.transform;
@@ -203,6 +203,11 @@ public class JewelryCustomizationView : BaseActivityView
 	/// <param name="itemContainer">Item container.</param>
 	private void StickerDragged(ItemContainer itemContainer)
 	{
+		if (PersistantObjetManager.Instance.NecklaceController == null)
+		{
+			return;
+		}
+
 		MoveSticker(itemContainer.transform);
 	}
 
@@ -300,7 +305,7 @@ public class JewelryCustomizationView : BaseActivityView
 
 		if (necklace.IsInSafeZone(position))
 		{
-			if (necklace.m_Chain.m_DecorationType == Chain.eDecorationType.SnapToRail && necklace.m_Chain.m_DecorationRailBezier != null)
+			if (necklace.m_Chain.m_DecorationType == Chain.eDecorationType.SnapToRail && necklace.m_Chain.m_DecorationRailBezier != null && anchor != null)
 			{
 				CubicBezier bezier = necklace.m_Chain.m_DecorationRailBezier;
 				Vector3 bezierPos = bezier.ClosestPointOnBezier(position);
@@ -349,6 +354,11 @@ public class JewelryCustomizationView : BaseActivityView
 				{
 					sticker = InstantiateSticker(itemId, anchor);
 				}
+			}
+
+			if (sticker == null)
+			{
+				return;
 			}
 
 			sticker.transform.parent = anchor;
@@ -433,7 +443,7 @@ public class JewelryCustomizationView : BaseActivityView
 			return m_AnchorPoints[anchorIndex];
 		}
 
-		return m_AnchorPoints[0];
+		return m_AnchorPoints.Count > 0 ? m_AnchorPoints[0] : null;
 	}
 
 	private void ReplaceInstantiatedSticker(TransformableController sticker)

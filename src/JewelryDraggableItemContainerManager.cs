@@ -57,9 +57,8 @@ public class JewelryDraggableItemContainerManager : DraggableItemContainerManage
                     oldPulseObject.Clone(ref newPulseObject);
                 }
             }
-        }
 
-        objToClone.transform.parent = FlowManager.Instance.CurrentView.transform;
-        
+            objToClone.transform.parent = FlowManager.Instance.CurrentView.transform;
+        }
     }
 }

@@ -111,7 +111,7 @@ public class JewelryRenderView : View
 		parameters.m_ThumbnailHeight = THUMBNAIL_RESOLUTION;
 		parameters.m_BackgroundColor = Color.clear;
 
-		if (PersistantObjetManager.Instance.NecklaceController.m_SeparateJewelryRenders == false)
+		if (PersistantObjetManager.Instance.NecklaceController == null || PersistantObjetManager.Instance.NecklaceController.m_SeparateJewelryRenders == false)
 		{
 			float fullResRatio = fullSizeInfo.m_Size.x / fullSizeInfo.m_Size.y;
 
@@ -180,7 +180,7 @@ public class JewelryRenderView : View
 		Dictionary<string, object> extraParameters = new Dictionary<string, object>();
 		extraParameters.Add("TYPE_PARAM", PersistantObjetManager.Instance.ActivityType);
 
-		if (PersistantObjetManager.Instance.NecklaceController.m_SeparateJewelryRenders == false)
+		if (PersistantObjetManager.Instance.NecklaceController == null || PersistantObjetManager.Instance.NecklaceController.m_SeparateJewelryRenders == false)
 		{
 			extraParameters.Add("FULL_RESOLUTION_PARAM_" + 0, fullRes);
 

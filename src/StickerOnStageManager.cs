@@ -79,7 +79,7 @@ namespace TelraTia.Sticker
 			picture.transform.parent = sticker.transform;
 			picture.transform.localPosition = Vector3.zero;
 			picture.transform.localScale = new Vector3(image.width, image.height, 1f);
-			Renderer pictureRenderer = picture.AddComponent<Renderer>();
+			Renderer pictureRenderer = picture.AddComponent<MeshRenderer>();
 			pictureRenderer.material = new Material(Shader.Find("Unlit/Transparent"));
 			pictureRenderer.material.mainTexture = image;
 

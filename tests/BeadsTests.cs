@@ -69,6 +69,15 @@ public abstract class JewelryTest : GameTest
 		GameHost.Step();
 	}
 
+	// Runs the steps with the asset of that path missing from the build (the game started: its scenes are built)
+	protected static void WithoutAsset(string path, System.Action steps)
+	{
+		Object asset = Resources.Load(path);
+		Resources.Register(path, null);
+		try { steps(); }
+		finally { Resources.Register(path, asset); }
+	}
+
 	protected static void DragOff(Bead bead)
 	{
 		Hold(GameHost.ScreenPosition(bead.gameObject), OFF);
@@ -116,6 +125,18 @@ public class BeadsTests : JewelryTest
 		WaitForView("BEADS_VIEW");
 		Assert.True(Logged("FlowManager: GO_TO_NEXT_VIEW from CHAIN_VIEW to BEADS_VIEW"));
 		Assert.True(Logged("[FLURRY] flurryStartTimedEvent InGameTimer_Bracelet_BeadType"));
+	}
+
+	// The first chain's jewelry missing: no chain is put on, and Home still leaves the chain view
+	[Fact]
+	public void ChainView_WithoutItsFirstChain_StillClosesToTheMainMenu()
+	{
+		StartToMainMenu();
+		WithoutAsset("Prefabs/GameScene/Chains/Bracelet/Cord", () => { TapCard("BraceletCard"); WaitForView("CHAIN_VIEW"); });
+		Assert.Empty(Necklaces.Necklaces);
+		GameHost.Tap("HomeButton");
+		GameHost.Tap("HomeConfirmButton");
+		WaitForView("MAIN_MENU");
 	}
 
 	[Fact]

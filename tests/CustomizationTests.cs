@@ -87,6 +87,17 @@ public class CustomizationTests : JewelryTest
 		Assert.Equal(new[] { "RainbowFeather(Clone)" }, Decorations(0));
 	}
 
+	// A decoration whose sticker is missing from the build is not placed; the others still are
+	[Fact]
+	public void ADecorationWithoutItsSticker_IsNotPlaced()
+	{
+		StartDecorations("Necklace");
+		WithoutAsset("Prefabs/GameScene/Customization/Stickers/Necklace/StarPendant", () => GameHost.Tap("StarPendant"));
+		Assert.Empty(Decorations());
+		GameHost.Tap("MoonPendant");
+		Assert.Equal(new[] { "MoonPendant(Clone)" }, Decorations());
+	}
+
 	[Fact]
 	public void TheHeadbandsFirstOrnament_HasItsOwnSound()
 	{

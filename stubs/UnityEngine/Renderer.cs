@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Renderer, LineRenderer and TextMesh (Unity 4 API). Nothing is drawn. A renderer is a
+// Stand-in for UnityEngine.Renderer, MeshRenderer, LineRenderer and TextMesh (Unity 4 API). Nothing is drawn. A renderer is a
 // unit quad: its bounds are that quad placed by its transform. Its `material` is its own copy of the shared
 // material, made the first time it is asked for, as in Unity.
 using System;
@@ -44,6 +44,10 @@ namespace UnityEngine
 		{
 			get { return gameObject.activeInHierarchy ? transform.WorldBounds(Vector3.zero, new Vector3(1f, 1f, 0f)) : new Bounds(Vector3.zero, Vector3.zero); }
 		}
+	}
+
+	public class MeshRenderer : Renderer
+	{
 	}
 
 	public class LineRenderer : Renderer
