@@ -14,6 +14,7 @@ public class ConfettiMaker : Subject
 	
 	private List<Confetti> m_DeadConfettis = new List<Confetti>();
 	private List<Confetti> m_AliveConfettis = new List<Confetti>();
+	private Dictionary<Confetti, Vector3> m_BaseScales = new Dictionary<Confetti, Vector3>();
 	
 	public List<Confetti> ConfettisAlive
 	{
@@ -63,7 +64,7 @@ public class ConfettiMaker : Subject
                 for (int i = 0; i < cntToSpawn; i++)
                     SpawnConfetti();
                 
-                m_LastSpawnTime = m_Time;
+                m_LastSpawnTime += (float)cntToSpawn / SpawnRate;
             }
         }
 
@@ -134,6 +135,7 @@ public class ConfettiMaker : Subject
 		confetti.transform.parent = transform;
 		confetti.transform.localPosition = Vector3.zero;
 		confetti.gameObject.SetActive(false);
+		m_BaseScales[confetti] = confetti.transform.localScale;
 		m_DeadConfettis.Add(confetti);
 	}
 	
@@ -164,7 +166,7 @@ public class ConfettiMaker : Subject
 			float positionX = Random.Range(m_BoxCollider.bounds.min.x, m_BoxCollider.bounds.max.x);
 			float positionY = m_BoxCollider.bounds.max.y + confetti.renderer.bounds.extents.y;
             confetti.transform.position = new Vector3(positionX, positionY, transform.position.z);
-			Vector3 vector = confetti.transform.localScale;
+			Vector3 vector = m_BaseScales[confetti];
             vector *= Random.Range(m_MinRandomSizeScalar, m_MaxRandomSizeScalar);
             confetti.transform.localScale = new Vector3(vector.x, vector.y, confetti.transform.localScale.z);
 			confetti.gameObject.SetActive(true);

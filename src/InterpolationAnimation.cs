@@ -111,7 +111,8 @@ public class InterpolationAnimation : MonoBehaviour
 		m_Elapsed += Time.deltaTime;
 		float ratio = GetInterpolationRatio(0f, m_Duration, m_Elapsed, m_Ease);
 		transform.localPosition = Vector3.Lerp(m_StartPosition, m_TargetPosition, ratio);
-		transform.localEulerAngles = Vector3.Lerp(m_StartEulerAngles, m_TargetEulerAngles, ratio);
+		transform.localEulerAngles = new Vector3(Mathf.LerpAngle(m_StartEulerAngles.x, m_TargetEulerAngles.x, ratio),
+			Mathf.LerpAngle(m_StartEulerAngles.y, m_TargetEulerAngles.y, ratio), Mathf.LerpAngle(m_StartEulerAngles.z, m_TargetEulerAngles.z, ratio));
 		transform.localScale = Vector3.Lerp(m_StartScale, m_TargetScale, ratio);
 
 		if (ratio >= 1f)

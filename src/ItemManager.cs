@@ -26,6 +26,13 @@ public class ItemManager : MonoBehaviour, IObserver
 		foreach (ScrollItemController scrollItemController in GetComponentsInChildren<ScrollItemController>(true))
 		{
 			scrollItemController.UnregisterObserver(this);
+			foreach (GameObject itemContainer in scrollItemController.ScrollItemContainers)
+			{
+				if (itemContainer != null)
+				{
+					itemContainer.GetComponent<ItemContainer>().UnregisterObserver(this);
+				}
+			}
 		}
 	}
 

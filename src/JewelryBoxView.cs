@@ -247,7 +247,7 @@ public class JewelryBoxView : View
 		if(null != m_TrayButton)
 		{
 			BoxCollider collider = m_TrayButton.GetComponent<BoxCollider>();
-			Vector2 colliderSize = collider.size;
+			Vector3 colliderSize = collider.size;
 			colliderSize.y = size;
 			collider.size = colliderSize;
 		}

@@ -239,7 +239,11 @@ public class LockableItem : MonoBehaviour
             }
             else
             {
-                Destroy(instance);
+                // the gift box shown in place of the item stays: the new icon goes on it
+                if (m_ScrollDataItem != null && m_ScrollDataItem.m_ToBeDisplayed == instance)
+                    instance.SetActive(true);
+                else
+                    Destroy(instance);
                 instance = null;
             }
         }

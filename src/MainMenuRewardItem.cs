@@ -49,7 +49,10 @@ public class MainMenuRewardItem : MonoBehaviour
             }
             else
             {
-                m_BoxAnimation.gameObject.SetActive(true);
+                if (null != m_BoxAnimation)
+                {
+                    m_BoxAnimation.gameObject.SetActive(true);
+                }
                 m_BoxStatic.gameObject.transform.parent = m_GiftBoxContainer.transform;
             }
 

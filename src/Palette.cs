@@ -20,7 +20,12 @@ public class Palette
 	
 	public bool Equals(Palette otherPalette)
 	{
-		return 	m_ColourBase.r == otherPalette.m_ColourBase.r &&
+		return 	m_ColourHighlight.r == otherPalette.m_ColourHighlight.r &&
+				m_ColourHighlight.g == otherPalette.m_ColourHighlight.g &&
+				m_ColourHighlight.b == otherPalette.m_ColourHighlight.b &&
+				m_ColourHighlight.a == otherPalette.m_ColourHighlight.a &&
+				
+				m_ColourBase.r == otherPalette.m_ColourBase.r &&
 				m_ColourBase.g == otherPalette.m_ColourBase.g &&
 				m_ColourBase.b == otherPalette.m_ColourBase.b &&
 				m_ColourBase.a == otherPalette.m_ColourBase.a &&

@@ -166,6 +166,10 @@ public class RewardItemManager
         {
             m_UnlockRewardsNumber[kP.Key] = kP.Value.Count;
             SaveManager.Instance.Save(SAVE_MANAGER_PREFIX_KEY + kP.Key, kP.Value.Count);
+            if (kP.Value.Count == 0)
+            {
+                continue;
+            }
             string lastReward = kP.Value[kP.Value.Count - 1];
             if (!m_RecentMainMenuItemsRewarded.Contains(lastReward))
             {
@@ -233,7 +237,7 @@ public class RewardItemManager
                 }
             }
         }
-        return d;
+        return -1;
     }
 
     private void Load()

@@ -52,6 +52,7 @@ public class ScrollData : MonoBehaviour
 		int index = GetIndex(itemId);
 		if (index >= 0)
 		{
+			UnHighlightItem();
 			m_HighlightedItem = m_ComponentList[index];
 			HighlightData(m_HighlightedItem);
 		}

@@ -178,6 +178,8 @@ public class TrayController : ItemManager, IObserver
 
                 m_PostAnimationDelegate = postAnimationDelegate;
 
+                if (null != m_PostAnimationCoroutine)
+                    m_PostAnimationCoroutine.Stop();
                 m_PostAnimationCoroutine = this.StartStoppableCoroutine(WaitForAnimation(m_CurrentAnimation._Duration), true);
             }
             else
@@ -211,6 +213,9 @@ public class TrayController : ItemManager, IObserver
             m_CurrentAnimation.StopAnimation();
             m_CurrentAnimation = null;
         }
+
+        if (null != m_PostAnimationCoroutine)
+            m_PostAnimationCoroutine.Stop();
 
         if (m_TransitionDuration > 0.0f)
         {

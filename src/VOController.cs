@@ -82,7 +82,7 @@ public class VOController : MonoBehaviour
 
 	public void PlayVO(sVOInfo info)
 	{
-		if (m_IsPlaying && info.m_IsQueueable)
+		if ((m_IsPlaying || m_Queue.Count > 0) && info.m_IsQueueable)
 		{
 			info.m_QueuedTime = Time.time;
 			m_Queue.Insert(info.m_IsPriority ? 0 : m_Queue.Count, info);

@@ -88,6 +88,13 @@ public class FrameworkTests : GameTest
 		Run(60);
 		Assert.Equal(1, m_Log.Count(line => line.Contains("[VO] FwVO/Two")));
 		Assert.Equal(2, ended);
+
+		// An end callback's queueable VO waits behind the queued ones
+		vo.PlayVO(new VOController.sVOInfo("FwVO/One", _OnVOEnded: () => vo.PlayVO(new VOController.sVOInfo("FwVO/Three"))));
+		vo.PlayVO(new VOController.sVOInfo("FwVO/Two"));
+		Run(90);
+		Assert.Equal(2, m_Log.Count(line => line.Contains("[VO] FwVO/Two")));
+		Assert.Equal(2, m_Log.Count(line => line.Contains("[VO] FwVO/Three")));
 	}
 
 	[Fact]
@@ -121,6 +128,30 @@ public class FrameworkTests : GameTest
 		Run(20);
 		Assert.Equal(stoppedAt, window.transform.localPosition);
 		Assert.Equal(1, calls);
+
+		// From 340 (set as -20) to 20 degrees: the short way, through 0
+		window.transform.localEulerAngles = new Vector3(0f, 0f, -20f);
+		InterpolationAnimation.InterpolateObject(window, Vector3.zero, new Vector3(0f, 0f, 20f), Vector3.one, 0.5f, InterpolationAnimation.EaseInOutType.Quad).StartAnimation();
+		Run(8);
+		float z = window.transform.localEulerAngles.z;
+		Assert.True(z < 20f || z > 340f, z.ToString());
+	}
+
+	[Fact]
+	public void Confetti_ReusedPieces_KeepTheirOwnSizeTimesTheRandomScalar()
+	{
+		GameObject piece = new GameObject("Piece");
+		piece.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
+		piece.transform.localScale = new Vector3(16f, 10f, 1f);
+		GameObject box = new GameObject("Box");
+		box.AddComponent<BoxCollider>().size = new Vector3(768f, 1024f, 1f);
+		ConfettiMaker maker = box.AddComponent<ConfettiMaker>();
+		maker.m_ConfettiPrefabs = new Confetti[] { piece.AddComponent<Confetti>() };
+		maker.m_RandomColors = new Color[] { Color.white };
+		maker.m_MinRandomSizeScalar = maker.m_MaxRandomSizeScalar = 2f;
+		maker.Begin();
+		Run(150); // 5 s: the pieces fall through the box in about 2 s and are spawned again
+		Assert.All(maker.ConfettisAlive, confetti => Assert.Equal(new Vector3(32f, 20f, 1f), confetti.transform.localScale));
 	}
 
 	[Theory]

@@ -67,6 +67,12 @@ public class StoreTests : GameTest
 		Assert.Equal(GameConstants.ACTIVITY_COLOURS[GameConstants.eActivityType.NECKLACE].m_ColourBase, gift.transform.Find("Box").renderer.material.color);
 		Assert.Equal("Reward_Bracelet_1", TrayItem("Reward_Bracelet_1").name);
 		Assert.True(TrayItem("Reward_Bracelet_1").transform.Find("StarIcon(Clone)").gameObject.activeSelf);
+
+		// Earned while its gift box shows, then a purchase: the box stays, with the star on it
+		RewardItemManager.Instance.UnlockNextReward("Necklace");
+		InAppStore.Instance.TestMarkPurchased("NecklacePack");
+		GameHost.Step();
+		Assert.True(gift != null && gift.transform.Find("StarIcon(Clone)").gameObject.activeInHierarchy);
 	}
 
 	[Fact]

@@ -18,6 +18,7 @@ namespace UnityEngine
 		public static int Clamp(int value, int min, int max) { return value < min ? min : (value > max ? max : value); }
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 		public static float Repeat(float t, float length) { return t - (float)System.Math.Floor(t / length) * length; }
+		public static float LerpAngle(float a, float b, float t) { float d = Repeat(b - a, 360f); return a + (d > 180f ? d - 360f : d) * Clamp01(t); }
 		public static int RoundToInt(float f) { return (int)System.Math.Round(f); }
 		public static int CeilToInt(float f) { return (int)System.Math.Ceiling(f); }
 	}
