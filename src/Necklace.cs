@@ -229,7 +229,7 @@ public class Necklace : Subject
 			{
 				if( ((m_Chain.m_Alignment == Chain.eAlignment.LEFT_OR_TOP)  && m_Beads.First.Value == bead) ||
 					((m_Chain.m_Alignment == Chain.eAlignment.RIGHT_OR_BOTTOM) && m_Beads.Last.Value  == bead) ||
-					((m_Chain.m_Alignment == Chain.eAlignment.MIDDLE) && m_Beads.First.Value != bead && m_Beads.Last.Value != bead) )
+					(m_Chain.m_Alignment == Chain.eAlignment.MIDDLE) )
 				{
 					SetBeadOnNecklaceWithoutAnimation( bead );
 					NotifyObservers( eBeadSlide.NO_SLIDE );	// makes shadows appear
