@@ -1,4 +1,4 @@
-// Issue 11: the photo album and the photo view, played in the host.
+// The photo album and the photo view, played in the host.
 using System;
 using System.Collections.Generic;
 using System.IO;

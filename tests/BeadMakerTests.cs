@@ -1,4 +1,4 @@
-// Issue 12: making custom beads, the challenge and its rewards.
+// Making custom beads, the challenge and its rewards.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 8: choosing a chain and stringing beads, as a player does it in the host.
+// Choosing a chain and stringing beads, as a player does it in the host.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 9: decorating the jewelry (the paid activities, bought by the test) and the finished-jewelry payoff.
+// Decorating the jewelry (the paid activities, bought by the test) and the finished-jewelry payoff.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 5: the screen flow and the views' opening and closing, through the game started in the host.
+// The screen flow and the views' opening and closing, through the game started in the host.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 3: the studio's framework (timing, voice-overs, saved data, data files, creations on disk, curves, text),
+// The studio's framework (timing, voice-overs, saved data, data files, creations on disk, curves, text),
 // driven through the game's own classes, frame by frame, without starting the whole game.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Issue 7: launch, main menu, settings, ads and analytics, rewards on the cards, home and next buttons, played in the host.
+// Launch, main menu, settings, ads and analytics, rewards on the cards, home and next buttons, played in the host.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 17: the app sent to the background and back, and quitting, played in the host.
+// The app sent to the background and back, and quitting, played in the host.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 10: photo mode, taking or choosing a photo, the jewelry box and the main menu payoff, played in the host.
+// Photo mode, taking or choosing a photo, the jewelry box and the main menu payoff, played in the host.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Issue 6: the game starts from its start object in the host, and every view of the flow table opens and closes.
+// The game starts from its start object in the host, and every view of the flow table opens and closes.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;

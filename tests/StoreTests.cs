@@ -1,4 +1,4 @@
-// Issue 13: locked content and the store over the billing stand-in (unpaid unless a test marks a purchase).
+// Locked content and the store over the billing stand-in (unpaid unless a test marks a purchase).
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 4: the framework's touch, buttons, scrolls and trays, driven through the pointer on objects built for each test
+// The framework's touch, buttons, scrolls and trays, driven through the pointer on objects built for each test
 // (one world unit a screen pixel, the origin at the centre of the screen).
 using System.Collections;
 using System.Collections.Generic;
