@@ -6,7 +6,7 @@ public class BeadDraggableItemContainerManager : DraggableItemContainerManager
 	{
 		if (objToClone != null)
 		{
-			GameObject clone = (GameObject) Instantiate(objToClone) as GameObject;
+			GameObject clone = Instantiate(objToClone) as GameObject;
 
 			if (clone != null)
 			{
@@ -32,7 +32,7 @@ public class BeadDraggableItemContainerManager : DraggableItemContainerManager
 						objToCloneBead.Clone(ref cloneBead);
 					}
 
-					if ((object)cloneItemContainer is DraggableItemContainer && (object)objToCloneItemContainer is DraggableItemContainer)
+					if (cloneItemContainer is DraggableItemContainer && objToCloneItemContainer is DraggableItemContainer)
 					{
 						(cloneItemContainer as DraggableItemContainer).ItemContainersManager = (objToCloneItemContainer as DraggableItemContainer).ItemContainersManager;
 					}
