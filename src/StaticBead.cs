@@ -25,11 +25,11 @@ public class StaticBead : Bead
 	{
 		base.Clone (ref newBead);
 		
-		PulseObject pulseFrom = newBead.GetComponent<PulseObject>();
-		PulseObject pulseTo = this.gameObject.GetComponent<PulseObject>();
+		PulseObject pulseTo = newBead.GetComponent<PulseObject>();
+		PulseObject pulseFrom = this.gameObject.GetComponent<PulseObject>();
 		if( null != pulseFrom && null != pulseTo )
 		{
-			pulseTo.Clone( ref pulseFrom );
+			pulseFrom.Clone( ref pulseTo );
 		}
 	}
 }
