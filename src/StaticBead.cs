@@ -7,7 +7,7 @@ public class StaticBead : Bead
 		base.RemoveTrayCustomizations();
 		foreach( Transform t in this.gameObject.GetComponentsInChildren<Transform>() )
 		{
-			if( t.gameObject.name.Contains( "StarIcon" ) )
+			if( t.gameObject.name.Contains( GameConstants.STAR_ICON_PREFIX ) )
 			{
 				Destroy( t.gameObject );
 				break;
