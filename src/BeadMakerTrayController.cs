@@ -37,7 +37,7 @@ public class BeadMakerTrayController : TrayController
 		{
 			if(m_ScrollOnTap)
 			{
-				m_ScrollItemController.ScrollTo(700.0f, m_ScrollItemController.GetItemIndexByItemId(itemContainer.m_ItemId), true, false);
+				m_ScrollItemController.ScrollTo(GameConstants.TRAY_SCROLL_VELOCITY, m_ScrollItemController.GetItemIndexByItemId(itemContainer.m_ItemId), true, false);
 			}
 		}
 	}
