@@ -333,7 +333,7 @@ public class BeadsView : BaseActivityView
 
 			item.m_ItemId = name;
 
-			string shapePrefabName = "Prefabs/GameScene/BeadMakerShapes/" + itemData.Shape;
+			string shapePrefabName = GameConstants.CUSTOM_BEAD_SHAPES_PREFAB_PATH + itemData.Shape;
 			GameObject shapeObj = Resources.Load(shapePrefabName) as GameObject;
 
 			CustomBead bead = item.m_ToBeDisplayed.GetComponent<CustomBead>();
@@ -846,7 +846,7 @@ public class BeadsView : BaseActivityView
 			if (null != bead)
 			{
 				// bead scale is hardcoded to 0.6f
-				float width = bead.Width() * 0.6f;
+				float width = bead.Width() * Bead.SCALE_SIZE_FACTOR_WHEN_DRAGGED;
 				if (width > biggestWidth)
 				{
 					biggestWidth = width;
