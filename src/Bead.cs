@@ -278,7 +278,7 @@ public class Bead : Subject, ITouchable
 		// When we have a closest necklace, the bead is rotated to face it.
 		if (m_ClosestNecklace != null)
 		{
-            Vector3 pointOnNecklace = (Vector3)m_ClosestNecklace.m_Chain.m_Bezier.ClosestPointOnBezier((Vector2)touchPosition);
+            Vector3 pointOnNecklace = m_ClosestNecklace.m_Chain.m_Bezier.ClosestPointOnBezier(touchPosition);
             Vector3 centerToEdge = (pointOnNecklace - touchPosition).normalized;
             centerToEdge.z = 0f;
             transform.up = centerToEdge;
