@@ -212,9 +212,9 @@ public class Bead : Subject, ITouchable
 			if (!m_IsDragged)
 			{
 				Vector3 touchPosition = CameraManager.Instance.MainCamera.ScreenToWorldPoint(new Vector3(evt.position.x, evt.position.y, 0f));
-				Vector3 v = touchPosition - m_InitialTouchPosition;
+				Vector3 dragOffset = touchPosition - m_InitialTouchPosition;
 
-				if (v.magnitude > DRAG_DISTANCE_THRESHOLD)
+				if (dragOffset.magnitude > DRAG_DISTANCE_THRESHOLD)
 				{
 					m_IsDragged = true;
 					
