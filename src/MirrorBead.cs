@@ -10,8 +10,8 @@ public class MirrorBead : StaticBead
         {
             return;
         }
-        BudgeSprite sprite = base.gameObject.GetComponentInChildren<BudgeSprite>();
-        if(base.transform.up.x > base.transform.up.y && !m_IsFlipped || base.transform.up.x < base.transform.up.y && m_IsFlipped)
+        BudgeSprite sprite = gameObject.GetComponentInChildren<BudgeSprite>();
+        if(transform.up.x > transform.up.y && !m_IsFlipped || transform.up.x < transform.up.y && m_IsFlipped)
         {
             m_IsFlipped = !m_IsFlipped;
             sprite.transform.localScale = new Vector3(-1 * sprite.transform.localScale.x, sprite.transform.localScale.y, sprite.transform.localScale.z);   
