@@ -212,9 +212,9 @@ public class Bead : Subject, ITouchable
 			if (!m_IsDragged)
 			{
 				Vector3 touchPosition = CameraManager.Instance.MainCamera.ScreenToWorldPoint(new Vector3(evt.position.x, evt.position.y, 0f));
-				Vector3 v = touchPosition - m_InitialTouchPosition;
+				Vector3 dragOffset = touchPosition - m_InitialTouchPosition;
 
-				if (v.magnitude > DRAG_DISTANCE_THRESHOLD)
+				if (dragOffset.magnitude > DRAG_DISTANCE_THRESHOLD)
 				{
 					m_IsDragged = true;
 					
@@ -278,7 +278,7 @@ public class Bead : Subject, ITouchable
 		// When we have a closest necklace, the bead is rotated to face it.
 		if (m_ClosestNecklace != null)
 		{
-            Vector3 pointOnNecklace = (Vector3)m_ClosestNecklace.m_Chain.m_Bezier.ClosestPointOnBezier((Vector2)touchPosition);
+            Vector3 pointOnNecklace = m_ClosestNecklace.m_Chain.m_Bezier.ClosestPointOnBezier(touchPosition);
             Vector3 centerToEdge = (pointOnNecklace - touchPosition).normalized;
             centerToEdge.z = 0f;
             transform.up = centerToEdge;

@@ -7,7 +7,7 @@ public class StaticBead : Bead
 		base.RemoveTrayCustomizations();
 		foreach( Transform t in this.gameObject.GetComponentsInChildren<Transform>() )
 		{
-			if( t.gameObject.name.Contains( "StarIcon" ) )
+			if( t.gameObject.name.Contains( GameConstants.STAR_ICON_PREFIX ) )
 			{
 				Destroy( t.gameObject );
 				break;
@@ -25,11 +25,11 @@ public class StaticBead : Bead
 	{
 		base.Clone (ref newBead);
 		
-		PulseObject pulseFrom = newBead.GetComponent<PulseObject>();
-		PulseObject pulseTo = this.gameObject.GetComponent<PulseObject>();
+		PulseObject pulseTo = newBead.GetComponent<PulseObject>();
+		PulseObject pulseFrom = this.gameObject.GetComponent<PulseObject>();
 		if( null != pulseFrom && null != pulseTo )
 		{
-			pulseTo.Clone( ref pulseFrom );
+			pulseFrom.Clone( ref pulseTo );
 		}
 	}
 }
