@@ -513,13 +513,13 @@ public class Necklace : Subject
 	/// <returns>The middle bead.</returns>
 	private Bead GetMiddleBead()
 	{
-		float quarterOfLength = GetNecklaceLength( 0, m_Beads.Count ) / 2f;
+		float halfOfLength = GetNecklaceLength( 0, m_Beads.Count ) / 2f;
 		float length = 0;
 		Bead middleBead = null;
 		for( int i = 0; i < m_Beads.Count; i++ )
 		{
 			length += ( m_Beads.ElementAt( i ).Width() / 2f );
-			if( length >= quarterOfLength )
+			if( length >= halfOfLength )
 			{
 				middleBead = m_Beads.ElementAt( i );
 				break;
@@ -618,10 +618,10 @@ public class Necklace : Subject
 	{
 		if( m_EmptySpaceBead == null )
 		{
-			UnityEngine.Object newEmptyBead = Resources.Load( EMPTY_BEAD_PREFAB_PATH );
-			if( newEmptyBead != null )
+			UnityEngine.Object emptyBeadPrefab = Resources.Load( EMPTY_BEAD_PREFAB_PATH );
+			if( emptyBeadPrefab != null )
 			{	
-				m_EmptySpaceBead = ( Instantiate( newEmptyBead ) as GameObject).GetComponent<Bead>();
+				m_EmptySpaceBead = ( Instantiate( emptyBeadPrefab ) as GameObject).GetComponent<Bead>();
 				m_EmptySpaceBead.transform.parent = this.transform;
 			}
 		}
@@ -632,7 +632,7 @@ public class Necklace : Subject
 		size.y = beadInserted.Height();
 		( m_EmptySpaceBead.collider as BoxCollider ).size = size;
 		
-		LinkedListNode<Bead> emptyBeadOnNecklaceIndex = m_Beads.Find( m_EmptySpaceBead );
+		LinkedListNode<Bead> emptyBeadOnNecklaceNode = m_Beads.Find( m_EmptySpaceBead );
 		if( touchedLeft )
 		{
 			m_Beads.AddBefore( m_Beads.Find( m_Beads.ElementAt( index ) ), m_EmptySpaceBead );
@@ -642,9 +642,9 @@ public class Necklace : Subject
 			m_Beads.AddAfter( m_Beads.Find( m_Beads.ElementAt( index ) ), m_EmptySpaceBead );
 		}
 		
-		if( emptyBeadOnNecklaceIndex != null )
+		if( emptyBeadOnNecklaceNode != null )
 		{
-			m_Beads.Remove( emptyBeadOnNecklaceIndex );
+			m_Beads.Remove( emptyBeadOnNecklaceNode );
 		}
 		
 		SetBeadOnNecklaceWithoutAnimation( m_EmptySpaceBead );
@@ -819,8 +819,8 @@ public class Necklace : Subject
 
 	private void AutoDeleteExcessBeads( Bead lastBeadAdded )
 	{ 	
-		List<Bead> tmp = m_Beads.ToList();
-		foreach (Bead bead in tmp)
+		List<Bead> beadsOnNecklace = m_Beads.ToList();
+		foreach (Bead bead in beadsOnNecklace)
 		{
 			if( IsBeadExceedingLeft( bead ) || IsBeadExceedingRight( bead ) )
 			{
