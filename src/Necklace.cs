@@ -440,8 +440,7 @@ public class Necklace : Subject
 		    bead.transform.position = beadPosition;
 		    
 		    Vector3 up = (Vector3)( (GetChainPosition( ratio + .01f ) - GetChainPosition( ratio - .01f ) ).normalized );
-		    Vector3 h = new Vector3( -up.y, up.x, 0 );
-		    bead.transform.up = h;
+		    bead.transform.up = new Vector3( -up.y, up.x, 0 );
         }
 	}
 
