@@ -110,9 +110,8 @@ public class CubicBezier : MonoBehaviour
 		
 		Vector2 pointA = m_Points[indexA];
 		Vector2 pointB = m_Points[indexB];
-		Vector2 point2 = point;
 		
-		float lRatio = ( (point2.x-pointA.x) * (pointB.x-pointA.x) + (point2.y-pointA.y) * (pointB.y-pointA.y) ) / (pointB - pointA).sqrMagnitude;
+		float lRatio = ( (point.x-pointA.x) * (pointB.x-pointA.x) + (point.y-pointA.y) * (pointB.y-pointA.y) ) / (pointB - pointA).sqrMagnitude;
 		return Vector2.Lerp(pointA, pointB, lRatio);
 	}
 
