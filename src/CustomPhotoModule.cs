@@ -389,22 +389,22 @@ public class CustomPhotoModule : PhotoModule
                 switch(uiButtonID)
                 {
                     // Start capture
-                    case 0:
+                    case (int) ButtonIDs.StartCamera:
                         StartCameraCapture();
                     break;
 
                     // Pause capture
-                    case 2:
+                    case (int) ButtonIDs.PauseCamera:
                         PauseCameraCapture();
                     break;
 
                     // Stop Capture
-                    case 1:
+                    case (int) ButtonIDs.StopCamera:
                         StopCameraCapture();
                     break;
 
                     // Switch Camera
-                    case 4:
+                    case (int) ButtonIDs.SwitchCamera:
                         if(NumCamerasOnDevice() > 1)
                         {
                             SwitchCamera();
@@ -416,7 +416,7 @@ public class CustomPhotoModule : PhotoModule
                     break;
 
                     // Take Picture
-                    case 3:     // From the camera
+                    case (int) ButtonIDs.TakePicture:     // From the camera
                         if(NumCamerasOnDevice() > 0)
                         {
                             TakePicture();
@@ -428,7 +428,7 @@ public class CustomPhotoModule : PhotoModule
                     break;
 
                     // Load Picture
-                    case 5:    // From the camera album
+                    case (int) ButtonIDs.ChooseFromDeviceAlbum:    // From the camera album
                         if(!IsDeviceLibraryResricted())
                         {
                             ChoosePictureFromDeviceLibrary();
