@@ -127,8 +127,8 @@ public class PictureContainer : MonoBehaviour {
             
         if(renderer)
         {
-            int width = (int)renderer.material.mainTexture.width;
-            int height = (int)renderer.material.mainTexture.height;
+            int width = renderer.material.mainTexture.width;
+            int height = renderer.material.mainTexture.height;
         
             if(m_BoundingBox)
             {
