@@ -100,7 +100,7 @@ public class PhotoModule : Observer
 		if (aSubject as UIButton)
 		{
 			// From IDLE to fire
-			ButtonComponent.ButtonState newState = (ButtonComponent.ButtonState)(int)aArgs;
+			ButtonComponent.ButtonState newState = (ButtonComponent.ButtonState)aArgs;
 			if(newState == ButtonComponent.ButtonState.ButtonFire)
 			{
 				int buttonId = (aSubject as UIButton).m_UIButtonID;
