@@ -133,9 +133,9 @@ public class PhotoModule : Observer
 	{
 		try
 		{
-			string[] param1 = param.Split(';');
-			int textureWidth = int.Parse(param1[0]);
-			int textureHeight = int.Parse(param1[1]);
+			string[] size = param.Split(';');
+			int textureWidth = int.Parse(size[0]);
+			int textureHeight = int.Parse(size[1]);
 			Texture2D imageTexture = new Texture2D(textureWidth, textureHeight, TextureFormat.ARGB32, false);
 			imageTexture.Apply(false, false);
 			m_PhotoPickerPlugin.CallStatic("PhotoModuleBindTexture", imageTexture.GetNativeTextureID(), textureWidth, textureHeight);
