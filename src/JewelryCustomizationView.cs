@@ -116,10 +116,10 @@ public class JewelryCustomizationView : BaseActivityView
 		{
 			foreach (Necklace necklace in PersistantObjetManager.Instance.NecklaceController.Necklaces)
 			{
-				Transform transform = necklace.m_Chain.m_DecorationAnchorPoint;
-				if (transform != null)
+				Transform anchor = necklace.m_Chain.m_DecorationAnchorPoint;
+				if (anchor != null)
 				{
-					m_AnchorPoints.Add(transform);
+					m_AnchorPoints.Add(anchor);
 				}
 			}
 			PersistantObjetManager.Instance.NecklaceController.DisableAllBeads();
@@ -151,7 +151,7 @@ public class JewelryCustomizationView : BaseActivityView
 		base.OnViewOpened();
 
 		PersistantObjetManager.Instance.UI.PulseNextButton();
-		m_MainTray.ScrollItemController.ScrollTo(700, 0, false);
+		m_MainTray.ScrollItemController.ScrollTo(GameConstants.TRAY_SCROLL_VELOCITY, 0, false);
 	}
 
 	protected override void OnViewClosed()
