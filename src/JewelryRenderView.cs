@@ -105,7 +105,7 @@ public class JewelryRenderView : View
 
 		BaseCreationItemManager.RenderParameters parameters = new BaseCreationItemManager.RenderParameters();
 
-		parameters.m_ObjectToRender = PersistantObjetManager.Instance.NecklaceController == null ? PersistantObjetManager.Instance.gameObject : PersistantObjetManager.Instance.NecklaceController.gameObject; ;
+		parameters.m_ObjectToRender = PersistantObjetManager.Instance.NecklaceController == null ? PersistantObjetManager.Instance.gameObject : PersistantObjetManager.Instance.NecklaceController.gameObject;
 		parameters.m_DoFullResRender = true;
 		parameters.m_FullResHeight = HardwareManager.Instance.IsLowEndDevice() ? LOW_END_RENDER_TEXTURE_RESOLUTION : HIGH_END_RENDER_TEXTURE_RESOLUTION;
 		parameters.m_ThumbnailHeight = THUMBNAIL_RESOLUTION;
@@ -210,11 +210,10 @@ public class JewelryRenderView : View
 	{
 		// Loads the latest saved picture of this activity so it shows up in the jewelry box
 		Texture2D latestScreenshotPicture = null;
-		const string cameraRollFolder = "JewelryBoxLatestPicture";
-		string cameraRollPath = Path.Combine(Application.persistentDataPath, cameraRollFolder);
+		string cameraRollPath = Path.Combine(Application.persistentDataPath, CustomPhotoModule.LATEST_PICTURE_DIRECTORY);
 		if (Directory.Exists(cameraRollPath) == true)
 		{
-			string filenamePattern = "Latest_Picture" + "*";
+			string filenamePattern = CustomPhotoModule.LATEST_PICTURE_FILENAME + "*";
 			string[] files = Directory.GetFiles(cameraRollPath, filenamePattern);
 			foreach (string file in files)
 			{
