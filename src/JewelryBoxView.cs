@@ -141,8 +141,8 @@ public class JewelryBoxView : View
             renderParams.m_DoFullResRender = true;
             renderParams.m_FullResWidth = renderParams.m_FullResObjectWidth;
             renderParams.m_FullResHeight = renderParams.m_FullResObjectHeight;
-            renderParams.m_ThumbnailWidth = (int)((float)THUMBNAIL_WIDTH * THUMBNAIL_RESOLUTION_FACTOR);
-            renderParams.m_ThumbnailHeight = (int)((float)THUMBNAIL_HEIGHT * THUMBNAIL_RESOLUTION_FACTOR);
+            renderParams.m_ThumbnailWidth = (int)(THUMBNAIL_WIDTH * THUMBNAIL_RESOLUTION_FACTOR);
+            renderParams.m_ThumbnailHeight = (int)(THUMBNAIL_HEIGHT * THUMBNAIL_RESOLUTION_FACTOR);
             
             m_CloseViewParameters = parameters;
             this.StartStoppableCoroutine(BaseCreationItemManager.RenderItemEndOfFrame(renderParams, RenderCallback), false);
@@ -233,8 +233,8 @@ public class JewelryBoxView : View
         {
             return;
         }
-        ItemContainer lastBead = m_JewelryTray.ScrollItemController.ScrollItemContainers[0].GetComponent<ItemContainer>();
-        JewelryScrollDataCellItem draggable = lastBead.GetComponentsInChildren<JewelryScrollDataCellItem>()[0];
+        ItemContainer latestJewelry = m_JewelryTray.ScrollItemController.ScrollItemContainers[0].GetComponent<ItemContainer>();
+        JewelryScrollDataCellItem draggable = latestJewelry.GetComponentsInChildren<JewelryScrollDataCellItem>()[0];
         PulseObject pulse = draggable.m_ThumbnailAsset.gameObject.AddComponent<PulseObject>();
         pulse.m_PulsesNumber = 6;
         pulse.m_Amplitude = 1.1f;
