@@ -8,15 +8,15 @@ public class JewelryDraggableItemContainerManager : DraggableItemContainerManage
         {
             ItemContainer itemContainer = objToClone.GetComponent<ItemContainer>();
 
-            GameObject newObjTTochange = Instantiate(objToClone) as GameObject;
-            if (newObjTTochange != null)
+            GameObject clone = Instantiate(objToClone) as GameObject;
+            if (clone != null)
             {
-                newObjTTochange.name = objToClone.name;
-                newObjTTochange.transform.parent = this.transform;
+                clone.name = objToClone.name;
+                clone.transform.parent = this.transform;
 
                 if (itemContainer.ScrollDataItem != null)
                 {
-                    ItemContainer newItemContainer = newObjTTochange.GetComponent<ItemContainer>();
+                    ItemContainer newItemContainer = clone.GetComponent<ItemContainer>();
                     itemContainer.ScrollDataItem.m_ToBeDisplayed = newItemContainer.Item;
                 	newItemContainer.DetectButtons  = itemContainer.DetectButtons;
                 	newItemContainer.ScrollController = itemContainer.ScrollController;
@@ -27,19 +27,19 @@ public class JewelryDraggableItemContainerManager : DraggableItemContainerManage
                     }
                 }
 
-                newObjTTochange.transform.localPosition = objToClone.transform.localPosition;
+                clone.transform.localPosition = objToClone.transform.localPosition;
                 objToClone.transform.localPosition = new Vector3(objToClone.transform.localPosition.x, objToClone.transform.localPosition.y, objToClone.transform.localPosition.z - DRAGGABLE_ITEM_CONTAINER_ZOFFSET);
 
                 if (m_ScrollController != null)
                 {
-                    m_ScrollController.UpdateItemContainersList(ref newObjTTochange, ref objToClone);
+                    m_ScrollController.UpdateItemContainersList(ref clone, ref objToClone);
                 }
 
                 m_CurrentDraggableItemContainer = objToClone;
             }
 
             JewelryScrollDataCellItem[] scrollDataItemsToBeUpdated = itemContainer.GetComponentsInChildren<JewelryScrollDataCellItem>();
-            JewelryScrollDataCellItem[] scrollDataItemsUpdated = newObjTTochange.GetComponentsInChildren<JewelryScrollDataCellItem>();
+            JewelryScrollDataCellItem[] scrollDataItemsUpdated = clone.GetComponentsInChildren<JewelryScrollDataCellItem>();
 
             for (int i = 0; i < scrollDataItemsToBeUpdated.Length; i++)
             {
