@@ -39,13 +39,13 @@ public class JewelryScrollDataCellItem : Observer
 		{
 			m_CreationItem.LoadThumbnail(false);
 
-			var Collider = this.GetComponent<Collider2D>();
+			var collider = this.GetComponent<Collider2D>();
 
 			//Let's update the ratio using the texture dimensions but modifying the collider proportion to keep all the picture simple
 			float newRatioX = m_CreationItem.Thumbnail.width;
 			float newRatioY = m_CreationItem.Thumbnail.height;
-			float realRatioX = Collider.bounds.size.x;
-			float realRatioY = Collider.bounds.size.y;
+			float realRatioX = collider.bounds.size.x;
+			float realRatioY = collider.bounds.size.y;
 			
 			float aux = newRatioX - realRatioX;
 			if(Mathf.Sign(aux)>0)
