@@ -43,7 +43,7 @@ public class JewelryScrollData : ScrollData
 
         if (m_ScrollItemController != null)
         {
-            int cellCount = Mathf.CeilToInt((float)(JewelryCreationItemManager.Instance.CreationItems).Count / m_NbItemsPerCell);
+            int cellCount = Mathf.CeilToInt((float)JewelryCreationItemManager.Instance.CreationItems.Count / m_NbItemsPerCell);
 			for (int i = 0; i < cellCount; i++)
 			{
 		        GameObject gallery_cell = new GameObject("JewelryItem_Cell_" + i.ToString("000"));
