@@ -222,7 +222,7 @@ public class MainMenuView : View
     }
     #endregion View Transitions Methods
 
-    #region Not Merged (PART 3)
+    #region SetMostRecentGalleryItem
     protected void SetMostRecentGalleryItem()
     {
         for(int i = 0; i < m_RecentsCreation.Count; ++i)
@@ -242,7 +242,7 @@ public class MainMenuView : View
             }
         }
     }
-    #endregion Not Merged (PART 3)
+    #endregion SetMostRecentGalleryItem
 
     private void OnInactivity()
     {
