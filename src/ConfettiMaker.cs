@@ -166,9 +166,9 @@ public class ConfettiMaker : Subject
 			float positionX = Random.Range(m_BoxCollider.bounds.min.x, m_BoxCollider.bounds.max.x);
 			float positionY = m_BoxCollider.bounds.max.y + confetti.renderer.bounds.extents.y;
             confetti.transform.position = new Vector3(positionX, positionY, transform.position.z);
-			Vector3 vector = m_BaseScales[confetti];
-            vector *= Random.Range(m_MinRandomSizeScalar, m_MaxRandomSizeScalar);
-            confetti.transform.localScale = new Vector3(vector.x, vector.y, confetti.transform.localScale.z);
+			Vector3 scale = m_BaseScales[confetti];
+            scale *= Random.Range(m_MinRandomSizeScalar, m_MaxRandomSizeScalar);
+            confetti.transform.localScale = new Vector3(scale.x, scale.y, confetti.transform.localScale.z);
 			confetti.gameObject.SetActive(true);
 			m_DeadConfettis.Remove(confetti);
 			m_AliveConfettis.Add(confetti);
