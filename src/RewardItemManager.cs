@@ -224,16 +224,16 @@ public class RewardItemManager
 
     public int GetRewardOrder(string id)
     {
-        int d = -1;
+        int order = -1;
         foreach (string key in m_RewardItems.Keys)
         {
-            d = -1;
+            order = -1;
             for (int i = 0; i < m_RewardItems[key].Count; i++)
             {
-                d++;
+                order++;
                 if (m_RewardItems[key][i] == id)
                 {
-                    return d;
+                    return order;
                 }
             }
         }
