@@ -330,24 +330,24 @@ public class GalleryPhotoView : View
 	{
 		base.OnNotify(subject, args);
 		
-		if((subject == m_ParentsCornerButton) && ((int)args == 4))
+		if((subject == m_ParentsCornerButton) && ((ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.Fire))
 		{
 			HandleParentsCornerPressed();
 		}
-        else if((subject == m_DeleteButton) && ((int)args == 4))
+        else if((subject == m_DeleteButton) && ((ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.Fire))
 		{
 			HandleDeleteButtonPressed();
 		}
-		else if((subject == m_EmailButton) && ((int)args == 4))
+		else if((subject == m_EmailButton) && ((ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.Fire))
 		{
 			this.StartStoppableCoroutine(HandleEmailButtonPressed(), true);
 		}
-        else if((subject == m_FacebookButton) && ((int)args == 4))
+        else if((subject == m_FacebookButton) && ((ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.Fire))
 		{
 			Telemetry.Album_Picture_Facebook_Tap();
 			HandleFacebookButtonPressed();
 		}
-        else if((subject == m_DownloadButton) && ((int)args == 4))
+        else if((subject == m_DownloadButton) && ((ButtonComponent.ButtonState)args == ButtonComponent.ButtonState.Fire))
 		{
 			this.StartStoppableCoroutine(HandleDownloadButtonPressed(), true);
 		}
