@@ -44,9 +44,7 @@ public class GalleryItemManager
 	
 	public int GetNbTotalItems()
 	{
-		int nbItems = DEFAULT_NB_ITEMS;
-
-		return nbItems;
+		return DEFAULT_NB_ITEMS;
 	}
 	
 	public bool AddToGallery(Texture2D thumbnail, Dictionary<string, object> parameters)
