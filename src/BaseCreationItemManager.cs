@@ -74,7 +74,6 @@ public abstract class BaseCreationItemManager
 		yield return new WaitForEndOfFrame();
         
         // Set up the render camera
-        Color transparentBlack = new Color(0, 0, 0, 0);
         int jewelryLayer = LayerMask.NameToLayer( "RenderJewelry" );
 
         GameObject camObj = new GameObject("RenderCamera");
