@@ -34,7 +34,7 @@ public class ConfettiMaker : Subject
 	{
 		m_BoxCollider = collider as BoxCollider;
 		// Feed some confetties
-		for(int i = SpawnRate*1, j = 0; j < i; j++)
+		for(int i = SpawnRate, j = 0; j < i; j++)
 		{
 			FeedDeadConfetti();
 		}

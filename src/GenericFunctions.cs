@@ -56,7 +56,7 @@ public static class GenericFunctions
 	// Whether photo mode can get a picture: from a camera of the device or from its photo library
 	public static bool PicturesAvailableOForPhotoMode()
 	{
-		return PhotoModule.GetNumberOfInactiveCamerasOnDevice() > 0 || !PhotoModule.IsDeviceLibraryResricted();
+		return PhotoModule.GetNumberOfCamerasOnDevice() > 0 || !PhotoModule.IsDeviceLibraryResricted();
 	}
 
 	// The next reward of the current activity, null when all of them are unlocked

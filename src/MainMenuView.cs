@@ -222,7 +222,7 @@ public class MainMenuView : View
     }
     #endregion View Transitions Methods
 
-    #region SetMostRecentGalleryItem
+    #region Recent Creations
     protected void SetMostRecentGalleryItem()
     {
         for(int i = 0; i < m_RecentsCreation.Count; ++i)
@@ -242,7 +242,7 @@ public class MainMenuView : View
             }
         }
     }
-    #endregion SetMostRecentGalleryItem
+    #endregion Recent Creations
 
     private void OnInactivity()
     {

@@ -157,14 +157,14 @@ public class PhotoModule : Observer
 	/// Check if a device can use the camera for taking picture
 	/// </summary>
 	/// <returns>number of available camera</returns>
-	public static int GetNumberOfInactiveCamerasOnDevice()
+	public static int GetNumberOfCamerasOnDevice()
 	{
-		int nbInactiveCameras = 0;
+		int nbCameras = 0;
 		if(WebCamTexture.devices != null)
 		{
-			nbInactiveCameras = WebCamTexture.devices.Length;
+			nbCameras = WebCamTexture.devices.Length;
 		}
-		return nbInactiveCameras;
+		return nbCameras;
 	}
 	
 	/// <summary>
