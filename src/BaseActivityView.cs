@@ -75,7 +75,7 @@ public class BaseActivityView : View {
 		
 		m_InactivityTimer.m_OnDone = OnInactivity;
 		
-		AudioManager.Instance.CustomPlayMusic("EVMEVANJP_Music_IG_Music", true);
+		AudioManager.Instance.CustomPlayMusic(GameConstants.IN_GAME_MUSIC_PATH, true);
 	}
 	
 	protected override void StartOpeningSequence()
@@ -114,13 +114,13 @@ public class BaseActivityView : View {
 		
 		if(parameters.ContainsKey("ACTION"))
 		{
-			if((string)parameters["ACTION"] == "GO_TO_MAIN_MENU" || (string)parameters["ACTION"] == "GO_TO_JEWELRY_BOX" || (string)parameters["ACTION"] == "GO_TO_PHOTO_MODE")
+			if((string)parameters["ACTION"] == GameConstants.FLOW_ACTION_GO_TO_MAIN_MENU || (string)parameters["ACTION"] == GameConstants.FLOW_ACTION_GO_TO_JEWELRY_BOX || (string)parameters["ACTION"] == GameConstants.FLOW_ACTION_GO_TO_PHOTO_MODE)
 			{
 				m_UnloadGameOnViewClosed = true;
 			}
 		}
 		
-		if(parameters.ContainsKey("ACTION") && (string)parameters["ACTION"] == "GO_TO_BEAD_MAKER")
+		if(parameters.ContainsKey("ACTION") && (string)parameters["ACTION"] == GameConstants.FLOW_ACTION_GO_TO_BEAD_MAKER)
 		{
 			m_HideGameOnViewClosed = true;
 		}
@@ -152,7 +152,7 @@ public class BaseActivityView : View {
 	{
 		base.GainFocus(parameters);
 		
-		if(parameters.ContainsKey("FROM") && (string)parameters["FROM"] == "STORE")
+		if(parameters.ContainsKey("FROM") && (string)parameters["FROM"] == GameConstants.FLOW_VIEW_STORE)
 		{
 			PersistantObjetManager.Instance.ShowGameScene();
 		}
@@ -162,7 +162,7 @@ public class BaseActivityView : View {
 	{
 		base.LoseFocus(parameters);
 		
-		if(parameters.ContainsKey("ACTION") && (string)parameters["ACTION"] == "GO_TO_STORE")
+		if(parameters.ContainsKey("ACTION") && (string)parameters["ACTION"] == GameConstants.FLOW_ACTION_GO_TO_STORE_POPUP)
 		{
 			PersistantObjetManager.Instance.HideGameScene();
 		}

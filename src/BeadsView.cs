@@ -158,7 +158,7 @@ public class BeadsView : BaseActivityView
 		PersistantObjetManager.Instance.UI.m_NextButton.gameObject.SetActive(!PersistantObjetManager.Instance.NecklaceController.AreAllNecklacesEmpty());
 
 		// Setup callback for 'From chain view' telemetry
-		if (parameters.ContainsKey("FROM") && (string)parameters["FROM"] == "CHAIN_VIEW")
+		if (parameters.ContainsKey("FROM") && (string)parameters["FROM"] == GameConstants.FLOW_VIEW_CHAIN)
 		{
 			m_EnteredFromChainScene = true;
 			OnViewLoadedTelemetry();
@@ -166,9 +166,9 @@ public class BeadsView : BaseActivityView
 
 		m_Trash.m_AnimationCallback += OnTrashAnimationComplete;
 
-		if (parameters.ContainsKey("NewCustomBeadCreated"))
+		if (parameters.ContainsKey(GameConstants.FLOW_NEW_CUSTOM_BEAD_CREATED_KEY))
 		{
-			m_NewCustomBeadCreated = (bool) parameters["NewCustomBeadCreated"];
+			m_NewCustomBeadCreated = (bool) parameters[GameConstants.FLOW_NEW_CUSTOM_BEAD_CREATED_KEY];
 			if (m_NewCustomBeadCreated && null != m_NewCustomBeadAnimation)
 			{
 				for (int i = 0; i < m_MainTray.ScrollItemController.ScrollData.m_ComponentList.Count; ++i)
@@ -1039,7 +1039,7 @@ public class BeadsView : BaseActivityView
 
 						// Was Bead Maker button pressed (or was in-game challenge pressed, which means player probably wants to go to bead maker)
 						Dictionary<string, object> parameters = new Dictionary<string, object>();
-						parameters.Add("BeadMakerShowChallengePopup", subject == m_ChallengeTab);
+						parameters.Add(GameConstants.BEAD_MAKER_SHOW_CHALLENGE_POPUP, subject == m_ChallengeTab);
 
 						// Go to bead maker scene
 						FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_BEAD_MAKER, parameters);

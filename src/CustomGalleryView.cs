@@ -38,12 +38,12 @@ public class CustomGalleryView : GalleryView {
 
         Telemetry.Album(from);
         Telemetry.InGameTimer_PhotoBook_Start();
-        if (from != "KID_GALLERY_PHOTO_VIEW" && from != "PARENT_GALLERY_PHOTO_VIEW")
+        if (from != GameConstants.FLOW_KIDS_GALLERY_PHOTO_VIEW_NAME && from != "PARENT_GALLERY_PHOTO_VIEW")
         {
             Telemetry.InGameResult_PhotoBook();
         }
 
-        m_Restrictions = FlowManager.Instance.CurrentView.Key == "KID_GALLERY" ? GameConstants.eRestrictionType.KIDS : GameConstants.eRestrictionType.PARENTS;
+        m_Restrictions = FlowManager.Instance.CurrentView.Key == GameConstants.FLOW_KIDS_GALLERY_VIEW_NAME ? GameConstants.eRestrictionType.KIDS : GameConstants.eRestrictionType.PARENTS;
         if (m_Restrictions == GameConstants.eRestrictionType.PARENTS)
         {
             VOController.Instance.PlayVO(new VOController.sVOInfo("ParentsGallery/EvmevanJP_ParentsGallery1", false, true, 180f, null));
@@ -57,10 +57,10 @@ public class CustomGalleryView : GalleryView {
         }
         RefreshRestrictions();
 
-        AudioManager.Instance.CustomPlayMusic("EVMEVANJP_Music_MM_Music", true);
+        AudioManager.Instance.CustomPlayMusic(GameConstants.MAIN_MENU_MUSIC_PATH, true);
         if (GalleryItemManager.Instance.GalleryItems.Count == 0)
         {
-            GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("ALBUM_EMPTY"), MessageBoxPopup.eMessageBoxType.Ok, "GO_TO_MESSAGE_BOX_POPUP");
+            GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("ALBUM_EMPTY"), MessageBoxPopup.eMessageBoxType.Ok, GameConstants.FLOW_ACTION_GO_TO_MESSAGE_BOX_POPUP);
         }
     }
 
@@ -76,7 +76,7 @@ public class CustomGalleryView : GalleryView {
 
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         parameters.Add(GALLERY_PHOTO_ID, itemData.ItemIndex);
-        FlowManager.Instance.TriggerAction("GO_TO_GALLERY_PHOTO_VIEW", parameters, null);
+        FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_GALLERY_PHOTO_VIEW, parameters, null);
     }
 
     private void RefreshRestrictions()
@@ -100,7 +100,7 @@ public class CustomGalleryView : GalleryView {
 
     private void OnItemTapTelemetry()
     {
-        string location = "MAIN_MENU";
+        string location = GameConstants.FLOW_MAIN_MENU_VIEW_NAME;
         if (PersistantObjetManager.Instance.CurrentView != null)
         {
             location = PersistantObjetManager.Instance.CurrentView.Key;

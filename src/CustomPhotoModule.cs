@@ -53,7 +53,7 @@ public class CustomPhotoModule : PhotoModule
 
     protected override void Start()
     {
-        m_StartWithFrontCamera = ConfigurationManager.Instance.GetBoolValue(string.Format("{0}FrontCamera", PersistantObjetManager.Instance.ActivityType.ToString().EnumToAssetName()), true);
+        m_StartWithFrontCamera = ConfigurationManager.Instance.GetBoolValue(string.Format(GameConstants.JEWELRY_BOX_USE_FRONT_CAMERA_DEFAULT_KEY, PersistantObjetManager.Instance.ActivityType.ToString().EnumToAssetName()), GameConstants.JEWELRY_BOX_USE_FRONT_CAMERA_DEFAULT_VALUE);
 
         base.Start();
         InitOutline();
@@ -201,7 +201,7 @@ public class CustomPhotoModule : PhotoModule
 
         if(!GenericFunctions.PicturesAvailableOForPhotoMode())
         {
-            FlowManager.Instance.TriggerAction("GO_TO_JEWELRY_BOX", null, null);
+            FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_JEWELRY_BOX, null, null);
         }
 
         return canUseCamera;
@@ -218,7 +218,7 @@ public class CustomPhotoModule : PhotoModule
         if(m_CameraTexture != null)
         {
             GoToJewelryBox(m_CameraTexture.TakePicture(), showFlashInJewelryBox: true, fromDeviceCamera: true);
-            AudioManager.Instance.PlaySFX("EVMEVANJP_Photo_SFX_CameraFlash");
+            AudioManager.Instance.PlaySFX(GameConstants.CAMERA_FLASH_SFX_PATH);
         }
     }
 
@@ -303,11 +303,11 @@ public class CustomPhotoModule : PhotoModule
         
         // So we can tell the JewerBox the photo has just been taken so it can animate it.
         Dictionary<string, object> parameters = new Dictionary<string, object>();
-        parameters.Add("Picture", picture);
-        parameters.Add("Flash", showFlashInJewelryBox);
-        parameters.Add("CameraRoll", fromDeviceCamera);
+        parameters.Add(GameConstants.PHOTO_MODE_PICTURE_PARAMETER_KEY, picture);
+        parameters.Add(GameConstants.PHOTO_MODE_SHOW_FLASH_KEY, showFlashInJewelryBox);
+        parameters.Add(GameConstants.PHOTO_MODE_DEVICE_CAMERA_KEY, fromDeviceCamera);
 
-        FlowManager.Instance.TriggerAction("GO_TO_JEWELRY_BOX", parameters, null);
+        FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_JEWELRY_BOX, parameters, null);
     }
 
     private void OnViewClosedTelemetry()
@@ -364,12 +364,12 @@ public class CustomPhotoModule : PhotoModule
 
     private void ShowCameraRestrictedPopup()
     {
-        GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("CAMERA_RESTRICTION_TEXT"), MessageBoxPopup.eMessageBoxType.Ok, "GO_TO_MESSAGE_BOX_POPUP");
+        GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("CAMERA_RESTRICTION_TEXT"), MessageBoxPopup.eMessageBoxType.Ok, GameConstants.FLOW_ACTION_GO_TO_MESSAGE_BOX_POPUP);
     }
 
     private void ShowAlbumRestrictedPopup()
     {
-        GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("PHOTOS_RESTRICTION_TEXT"), MessageBoxPopup.eMessageBoxType.Ok, "GO_TO_MESSAGE_BOX_POPUP");
+        GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("PHOTOS_RESTRICTION_TEXT"), MessageBoxPopup.eMessageBoxType.Ok, GameConstants.FLOW_ACTION_GO_TO_MESSAGE_BOX_POPUP);
     }
 
     public override void OnNotify(ISubject aSubject, object aArgs)

@@ -44,9 +44,9 @@ public class GalleryPhotoView : View
 	{
 		base.OnViewLoaded (parameters);
 		
-		if(parameters.ContainsKey("GalleryPhotoView") && m_Photo != null)
+		if(parameters.ContainsKey(CustomGalleryView.GALLERY_PHOTO_ID) && m_Photo != null)
 		{
-			int galleryItemId = (int)parameters["GalleryPhotoView"];
+			int galleryItemId = (int)parameters[CustomGalleryView.GALLERY_PHOTO_ID];
 			
 			m_GalleryItem = GalleryItemManager.Instance.GetGalleryItem(galleryItemId);
 			
@@ -57,7 +57,7 @@ public class GalleryPhotoView : View
 			m_Photo.transform.localScale = scale;
 		}
 		
-		m_Restrictions = FlowManager.Instance.CurrentView.Key == "KID_GALLERY_PHOTO_VIEW"? GameConstants.eRestrictionType.KIDS : GameConstants.eRestrictionType.PARENTS;
+		m_Restrictions = FlowManager.Instance.CurrentView.Key == GameConstants.FLOW_KIDS_GALLERY_PHOTO_VIEW_NAME? GameConstants.eRestrictionType.KIDS : GameConstants.eRestrictionType.PARENTS;
 		
 		if(m_Restrictions == GameConstants.eRestrictionType.PARENTS)
 		{
@@ -66,7 +66,7 @@ public class GalleryPhotoView : View
 		
 		RefreshRestrictions();
 		
-		AudioManager.Instance.CustomPlayMusic("EVMEVANJP_Music_MM_Music", true);
+		AudioManager.Instance.CustomPlayMusic(GameConstants.MAIN_MENU_MUSIC_PATH, true);
 	}
 	
 	protected override void OnFocusGain ()
@@ -85,13 +85,13 @@ public class GalleryPhotoView : View
 			action = (string)m_Parameters["ACTION"];
 		}
 		
-		if(from == "DELETE_PHOTO_POPUP")
+		if(from == GameConstants.FLOW_GALLERY_PICTURE_DELETE_POPUP_NAME)
 		{
-			if(action == "OK")
+			if(action == GameConstants.FLOW_ACTION_OK)
 			{
 				HandleDeletePhotoConfirm();
 			}
-			else if(action == "CANCEL")
+			else if(action == GameConstants.FLOW_ACTION_CANCEL)
 			{
 			}
 		}
@@ -139,7 +139,7 @@ public class GalleryPhotoView : View
 	private void HandleDeleteButtonPressed()
 	{
 		VOController.Instance.PlayVO(new VOController.sVOInfo("FriendshipAlbum/EvmevanJP_JewelryBox_DeletePhoto"));
-		GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("ALBUM_POPUP_DELETEPHOTO"), MessageBoxPopup.eMessageBoxType.OkCancel, "GO_TO_DELETE_PHOTO_POPUP");
+		GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("ALBUM_POPUP_DELETEPHOTO"), MessageBoxPopup.eMessageBoxType.OkCancel, GameConstants.FLOW_ACTION_GO_TO_DELETE_PHOTO_POPUP);
 	}
 	
 	private void HandleDeletePhotoConfirm()
@@ -150,7 +150,7 @@ public class GalleryPhotoView : View
 	
 	private void HandleDeletedPhoto()
 	{
-		FlowManager.Instance.TriggerAction("CLOSE", null, null);
+		FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_CLOSE, null, null);
 	}
 	
 	private IEnumerator HandleEmailButtonPressed()
@@ -197,7 +197,7 @@ public class GalleryPhotoView : View
 		} 
         else 
         {
-			GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("SHARING_FACEBOOK_FAILURE"), MessageBoxPopup.eMessageBoxType.Ok, "GO_TO_MESSAGE_BOX_POPUP");
+			GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("SHARING_FACEBOOK_FAILURE"), MessageBoxPopup.eMessageBoxType.Ok, GameConstants.FLOW_ACTION_GO_TO_MESSAGE_BOX_POPUP);
 		}
 	}
 
@@ -223,12 +223,12 @@ public class GalleryPhotoView : View
 		if(string.IsNullOrEmpty(result.Error))
 		{
 			Telemetry.Album_Picture_Facebook_Share("Success");
-			GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("SHARING_FACEBOOK_SUCCESS"), MessageBoxPopup.eMessageBoxType.Ok, "GO_TO_MESSAGE_BOX_POPUP");
+			GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("SHARING_FACEBOOK_SUCCESS"), MessageBoxPopup.eMessageBoxType.Ok, GameConstants.FLOW_ACTION_GO_TO_MESSAGE_BOX_POPUP);
 		}
 		else
 		{
 			Telemetry.Album_Picture_Facebook_Share("Fail");
-			GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("SHARING_FACEBOOK_FAILURE"), MessageBoxPopup.eMessageBoxType.Ok, "GO_TO_MESSAGE_BOX_POPUP");
+			GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("SHARING_FACEBOOK_FAILURE"), MessageBoxPopup.eMessageBoxType.Ok, GameConstants.FLOW_ACTION_GO_TO_MESSAGE_BOX_POPUP);
 		}
 	}
 	
@@ -252,7 +252,7 @@ public class GalleryPhotoView : View
 		{
 			case SharingManager.eSharingDescription.IMAGE_SAVED:
 			{
-				GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("PHOTO_CONFIRMATION_TITLE"), MessageBoxPopup.eMessageBoxType.Ok, "GO_TO_MESSAGE_BOX_POPUP");
+				GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("PHOTO_CONFIRMATION_TITLE"), MessageBoxPopup.eMessageBoxType.Ok, GameConstants.FLOW_ACTION_GO_TO_MESSAGE_BOX_POPUP);
 				m_DownloadButton.GetComponent<LandanoSprite>().color = new Color(Color.gray.r, Color.gray.g, Color.gray.b, 0.5f);
 				m_DownloadButton.m_IsEnabled = false;
 				break;
@@ -260,7 +260,7 @@ public class GalleryPhotoView : View
 			
 			case SharingManager.eSharingDescription.PHOTOS_RESTRICTED:
 			{
-				GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("PHOTOS_RESTRICTION_TEXT"), MessageBoxPopup.eMessageBoxType.Ok, "GO_TO_MESSAGE_BOX_POPUP");
+				GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("PHOTOS_RESTRICTION_TEXT"), MessageBoxPopup.eMessageBoxType.Ok, GameConstants.FLOW_ACTION_GO_TO_MESSAGE_BOX_POPUP);
 				break;
 			}
 		}
@@ -297,7 +297,7 @@ public class GalleryPhotoView : View
 		{
 			case SharingManager.eSharingDescription.SENT:
 			{
-				GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("EMAIL_SUCCESS"), MessageBoxPopup.eMessageBoxType.Ok, "GO_TO_MESSAGE_BOX_POPUP");
+				GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("EMAIL_SUCCESS"), MessageBoxPopup.eMessageBoxType.Ok, GameConstants.FLOW_ACTION_GO_TO_MESSAGE_BOX_POPUP);
 				break;
 			}
 		}

@@ -80,10 +80,10 @@ public class JewelryBoxView : View
         string from = parameters["FROM"] as string;
         Telemetry.InGameResult_JewelryBox(from);
         
-        if(parameters.ContainsKey("Picture") && m_PictureContainer != null)
+        if(parameters.ContainsKey(GameConstants.PHOTO_MODE_PICTURE_PARAMETER_KEY) && m_PictureContainer != null)
         {
-            Texture2D pic = (Texture2D)parameters["Picture"];
-            if(parameters.ContainsKey("CameraRoll") && (bool)parameters["CameraRoll"])
+            Texture2D pic = (Texture2D)parameters[GameConstants.PHOTO_MODE_PICTURE_PARAMETER_KEY];
+            if(parameters.ContainsKey(GameConstants.PHOTO_MODE_DEVICE_CAMERA_KEY) && (bool)parameters[GameConstants.PHOTO_MODE_DEVICE_CAMERA_KEY])
             {
                 // [CORE-314] Tracking 
                 Telemetry.InGameResult_JewelryBox_PictureType("Camera");
@@ -104,14 +104,14 @@ public class JewelryBoxView : View
             m_DefaultImage.gameObject.SetActive(true);
         }
 
-        if(parameters.ContainsKey("Flash") && (bool)parameters["Flash"])
+        if(parameters.ContainsKey(GameConstants.PHOTO_MODE_SHOW_FLASH_KEY) && (bool)parameters[GameConstants.PHOTO_MODE_SHOW_FLASH_KEY])
         {
             m_NeedFlash = true;
         }
 
-        if(parameters.ContainsKey("PlaceLatestJewelry"))
+        if(parameters.ContainsKey(GameConstants.JEWELRY_BOX_PLACE_LATEST_JEWELRY_KEY))
         {
-            m_PlaceLatestJewelry = (bool)parameters["PlaceLatestJewelry"];
+            m_PlaceLatestJewelry = (bool)parameters[GameConstants.JEWELRY_BOX_PLACE_LATEST_JEWELRY_KEY];
         }
 
         if(m_JewelryTray != null)
@@ -119,7 +119,7 @@ public class JewelryBoxView : View
             m_JewelryTray.SyncBackgroundScrollable();
         }
 
-        AudioManager.Instance.CustomPlayMusic("EVMEVANJP_Music_IG_Music", true);
+        AudioManager.Instance.CustomPlayMusic(GameConstants.IN_GAME_MUSIC_PATH, true);
 
     }
 
@@ -127,7 +127,7 @@ public class JewelryBoxView : View
     public override void CloseView (Dictionary<string, object> parameters)
     {
         // only in the "GO_TO_MAIN_MENU" case, we save the current data
-        if (parameters.ContainsKey("ACTION") && (string)parameters["ACTION"] == "GO_TO_MAIN_MENU")
+        if (parameters.ContainsKey("ACTION") && (string)parameters["ACTION"] == GameConstants.FLOW_ACTION_GO_TO_MAIN_MENU)
         {
             BaseCreationItemManager.RenderParameters renderParams = new BaseCreationItemManager.RenderParameters();
             renderParams.m_ObjectToRender = null;
@@ -320,20 +320,20 @@ public class JewelryBoxView : View
             if(GenericFunctions.PicturesAvailableOForPhotoMode())
             {
                 Dictionary<string, object> newParams = new Dictionary<string, object>();
-                newParams.Add("PlaceLatestJewelry", m_PlaceLatestJewelry);
-                FlowManager.Instance.TriggerAction("GO_TO_PHOTO_MODE", newParams);
+                newParams.Add(GameConstants.JEWELRY_BOX_PLACE_LATEST_JEWELRY_KEY, m_PlaceLatestJewelry);
+                FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_PHOTO_MODE, newParams);
             }
             else
             {
-                GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("PHOTOS_RESTRICTION_TEXT"), MessageBoxPopup.eMessageBoxType.Ok, "GO_TO_MESSAGE_BOX_POPUP");
+                GenericFunctions.ShowMessageBox(LocalizationManager.Instance.GetLocalizedString("PHOTOS_RESTRICTION_TEXT"), MessageBoxPopup.eMessageBoxType.Ok, GameConstants.FLOW_ACTION_GO_TO_MESSAGE_BOX_POPUP);
             }
         }
         else if(m_NextButton.IsFired(subject, args))
         {
             Telemetry.InGameStep04_Bracelet_Picture();
             Dictionary<string, object> newParams = new Dictionary<string, object>();
-			newParams.Add("PAYOFF_PARAM", true);
-            FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU", newParams);
+			newParams.Add(MainMenuView.PAYOFF_PARAM, true);
+            FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_MAIN_MENU, newParams);
         }
     }
     #endregion    

@@ -178,11 +178,11 @@ public class JewelryRenderView : View
 	protected void RenderCallback(Texture2D thumbnail, Texture2D fullRes)
 	{
 		Dictionary<string, object> extraParameters = new Dictionary<string, object>();
-		extraParameters.Add("TYPE_PARAM", PersistantObjetManager.Instance.ActivityType);
+		extraParameters.Add(CreationItemData.TYPE_PARAM, PersistantObjetManager.Instance.ActivityType);
 
 		if (PersistantObjetManager.Instance.NecklaceController == null || PersistantObjetManager.Instance.NecklaceController.m_SeparateJewelryRenders == false)
 		{
-			extraParameters.Add("FULL_RESOLUTION_PARAM_" + 0, fullRes);
+			extraParameters.Add(CreationItemData.FULL_RESOLUTION_PARAM + 0, fullRes);
 
 			JewelryCreationItemManager.Instance.AddToGallery(thumbnail, extraParameters);
 			GoToNextScene();
@@ -197,7 +197,7 @@ public class JewelryRenderView : View
 			{
 				for (int i = 0; i < m_JewelryRenderTextures.Count; i++)
 				{
-					extraParameters.Add("FULL_RESOLUTION_PARAM_" + i, m_JewelryRenderTextures[i]);
+					extraParameters.Add(CreationItemData.FULL_RESOLUTION_PARAM + i, m_JewelryRenderTextures[i]);
 				}
 
 				JewelryCreationItemManager.Instance.AddToGallery(thumbnail, extraParameters);
@@ -229,21 +229,21 @@ public class JewelryRenderView : View
 		}
 
 		Dictionary<string, object> serviceParameters = new Dictionary<string, object>();
-		serviceParameters.Add("PlaceLatestJewelry", true);
+		serviceParameters.Add(GameConstants.JEWELRY_BOX_PLACE_LATEST_JEWELRY_KEY, true);
 		if (latestScreenshotPicture != null)
 		{
-			serviceParameters.Add("Picture", latestScreenshotPicture);
-			serviceParameters.Add("Flash", false);
-			serviceParameters.Add("CameraRoll", true);
-			FlowManager.Instance.TriggerAction("GO_TO_JEWELRY_BOX", serviceParameters);
+			serviceParameters.Add(GameConstants.PHOTO_MODE_PICTURE_PARAMETER_KEY, latestScreenshotPicture);
+			serviceParameters.Add(GameConstants.PHOTO_MODE_SHOW_FLASH_KEY, false);
+			serviceParameters.Add(GameConstants.PHOTO_MODE_DEVICE_CAMERA_KEY, true);
+			FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_JEWELRY_BOX, serviceParameters);
 		}
 		else if (GenericFunctions.PicturesAvailableOForPhotoMode())
 		{
-			FlowManager.Instance.TriggerAction("GO_TO_PHOTO_MODE", serviceParameters);
+			FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_PHOTO_MODE, serviceParameters);
 		}
 		else
 		{
-			FlowManager.Instance.TriggerAction("GO_TO_JEWELRY_BOX", serviceParameters);
+			FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_JEWELRY_BOX, serviceParameters);
 		}
 	}
 

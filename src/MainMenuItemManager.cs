@@ -55,14 +55,14 @@ public class MainMenuItemManager : ItemManager
 					PersistantObjetManager.Instance.ActivityType = GameConstants.eActivityType.BRACELET;
 					VOController.Instance.PlayVO(new VOController.sVOInfo("Mainmenu/EvmevanJP_MainMenu_Bracelet"));
 				}
-				data.Add("MainMenuWaitForVO", true);
+				data.Add(GameConstants.FLOW_MAIN_MENU_WAIT_FOR_VO_KEY, true);
 				FlowManager.Instance.TriggerAction(CREATION_SCENE_FLOW_ACTION, data);
 			}
 		}
 		else if (itemContainer.Item == m_PhotoAlbumActivity.m_ToBeDisplayed)
 		{
 			VOController.Instance.PlayVO(new VOController.sVOInfo("Mainmenu/EvmevanJP_MainMenu_PhotoAlbum"));
-			data.Add("MainMenuWaitForVO", true);
+			data.Add(GameConstants.FLOW_MAIN_MENU_WAIT_FOR_VO_KEY, true);
 			FlowManager.Instance.TriggerAction(PHOTO_ALBUM_FLOW_ACTION, data);
 		}
 	}
@@ -100,15 +100,15 @@ public class MainMenuItemManager : ItemManager
 		VOController.Instance.PlayVO(new VOController.sVOInfo("Mainmenu/EvmevanJP_MainMenu_JewelryBox"));
 		
 		Dictionary<string, object> data = new Dictionary<string, object>(); 
-		data.Add("MainMenuWaitForVO", true);
+		data.Add(GameConstants.FLOW_MAIN_MENU_WAIT_FOR_VO_KEY, true);
 		
 		if(GenericFunctions.PicturesAvailableOForPhotoMode())
 		{
-			FlowManager.Instance.TriggerAction("GO_TO_PHOTO_MODE", data);
+			FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_PHOTO_MODE, data);
 		}
 		else
 		{
-			FlowManager.Instance.TriggerAction("GO_TO_JEWELRY_BOX", data);
+			FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_JEWELRY_BOX, data);
 		}
 	}
 }

@@ -114,9 +114,9 @@ public class MainMenuPayoff : Observer
          m_PrivacyPolicy.SetActive(true);
          m_SettingsButton.SetActive(true);
 
-        MoreAppsManager.Instance.ShowMoreAppsButton("MainMenu", "Prefabs/MoreApps/MoreAppsButtonMainMenu", 0);
+        MoreAppsManager.Instance.ShowMoreAppsButton(GameConstants.MORE_APPS_LOCATION_MAIN_MENU, GameConstants.MORE_APPS_BUTTON_MAIN_MENU_PREFAB_PATH, 0);
 
-        AudioManager.Instance.CustomPlayMusic("EVMEVANJP_Music_MM_Music", true);
+        AudioManager.Instance.CustomPlayMusic(GameConstants.MAIN_MENU_MUSIC_PATH, true);
         
         Chartboost.showInterstitial(GameConstants.CHARTBOOST_LOCATION_MAIN_MENU);
    }
@@ -160,7 +160,7 @@ public class MainMenuPayoff : Observer
 		if ( null != m_Flash )
 		{
 			m_Flash.CameraFlashStart();
-			AudioManager.Instance.PlaySFX("EVMEVANJP_Photo_SFX_CameraFlash", false, 0.0f);
+			AudioManager.Instance.PlaySFX(GameConstants.CAMERA_FLASH_SFX_PATH, false, 0.0f);
 		}
 		else
 		{

@@ -133,7 +133,7 @@ public class MainMenuRewardItem : MonoBehaviour
     
     private GameObject LoadRewardPrefab(string rewardID)
     {
-        GameObject resource = Resources.Load("Prefabs/GameScene/Beads/StaticBeads/" + rewardID) as GameObject;
+        GameObject resource = Resources.Load(GameConstants.REWARD_ITEM_PREFAB_PATH + rewardID) as GameObject;
         return resource;
     }
 

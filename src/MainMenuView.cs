@@ -124,10 +124,10 @@ public class MainMenuView : View
             m_OpenedFromLaunch = true;
         }
 
-        bool openedFromGallery = parameters.ValueEquals("FROM", "KID_GALLERY") || parameters.ValueEquals("FROM", "PARENT_GALLERY");
-        bool openedFromParentPage = parameters.ValueEquals("FROM", "PARENT_PAGE");
-        bool openedFromSettings = parameters.ValueEquals("FROM", "SETTINGS");
-        bool openedFromStore = parameters.ValueEquals("FROM", "STORE") || parameters.ValueEquals("FROM", "STORE_NO_POPUP");
+        bool openedFromGallery = parameters.ValueEquals("FROM", GameConstants.FLOW_KIDS_GALLERY_VIEW_NAME) || parameters.ValueEquals("FROM", GameConstants.FLOW_PARENTS_GALLERY_VIEW_NAME);
+        bool openedFromParentPage = parameters.ValueEquals("FROM", GameConstants.FLOW_PARENT_PAGE_VIEW_NAME);
+        bool openedFromSettings = parameters.ValueEquals("FROM", GameConstants.FLOW_VIEW_SETTINGS);
+        bool openedFromStore = parameters.ValueEquals("FROM", GameConstants.FLOW_VIEW_STORE) || parameters.ValueEquals("FROM", GameConstants.FLOW_VIEW_STORE_NO_POPUP);
         m_ShowMainMenuChartboostInterstitial = !(openedFromGallery ||
                                                  openedFromParentPage ||
                                                  openedFromSettings ||
@@ -143,7 +143,7 @@ public class MainMenuView : View
         m_InactivityVOTimer.Start();
 
         AudioManager.Instance.SetMusicAsLooping(true);
-        AudioManager.Instance.CustomPlayMusic("EVMEVANJP_Music_MM_Music",true);
+        AudioManager.Instance.CustomPlayMusic(GameConstants.MAIN_MENU_MUSIC_PATH,true);
 
         m_ParentsCornerButton.gameObject.SetActive(false);
         GameObject recommendationIndicator = GameObject.Find(PARENTS_CORNER_SHARING_INDICATOR_NAME);
@@ -178,7 +178,7 @@ public class MainMenuView : View
         if(!m_StartPayoffSequence)
         {
             Telemetry.CrossPromotionmoreapps_Button_Served("Main Menu");
-            MoreAppsManager.Instance.ShowMoreAppsButton("MainMenu", "Prefabs/MoreApps/MoreAppsButtonMainMenu");
+            MoreAppsManager.Instance.ShowMoreAppsButton(GameConstants.MORE_APPS_LOCATION_MAIN_MENU, GameConstants.MORE_APPS_BUTTON_MAIN_MENU_PREFAB_PATH);
         }
         if(m_OpenedFromLaunch)
         {
@@ -207,9 +207,9 @@ public class MainMenuView : View
     public override void CloseView(Dictionary<string, object> parameters)
     {
         //Has the card been watched and needs to wait for VO
-        if (parameters.ContainsKey("MainMenuWaitForVO"))
+        if (parameters.ContainsKey(GameConstants.FLOW_MAIN_MENU_WAIT_FOR_VO_KEY))
         {
-            m_IsWaitingForVO = (bool)parameters["MainMenuWaitForVO"];
+            m_IsWaitingForVO = (bool)parameters[GameConstants.FLOW_MAIN_MENU_WAIT_FOR_VO_KEY];
         }
         base.CloseView(parameters);
     }
@@ -302,7 +302,7 @@ public class MainMenuView : View
             else if(subject == m_SettingsButton)
             {
                 Telemetry.ParentsCornersettings_Tapped();
-                FlowManager.Instance.TriggerAction("GO_TO_SETTINGS");
+                FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_SETTINGS);
             }
         }
 

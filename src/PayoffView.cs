@@ -13,8 +13,8 @@ public class PayoffView : View {
             if (state == ButtonComponent.ButtonState.CLICKED)
             {
                 Dictionary<string, object> dic = new Dictionary<string, object>();
-                dic.Add("PAYOFF_PARAM", 0);
-                FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU", dic, null);
+                dic.Add(MainMenuView.PAYOFF_PARAM, 0);
+                FlowManager.Instance.TriggerAction(GameConstants.FLOW_ACTION_GO_TO_MAIN_MENU, dic, null);
             }
         }
     }

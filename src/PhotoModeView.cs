@@ -9,18 +9,18 @@ public class PhotoModeView : View
     {
         base.OnViewLoaded(parameters);
 
-        if(parameters.ContainsKey("PlaceLatestJewelry"))
+        if(parameters.ContainsKey(GameConstants.JEWELRY_BOX_PLACE_LATEST_JEWELRY_KEY))
         {
-            m_PlaceLatestJewelry = (bool)parameters["PlaceLatestJewelry"];
+            m_PlaceLatestJewelry = (bool)parameters[GameConstants.JEWELRY_BOX_PLACE_LATEST_JEWELRY_KEY];
         }
-        AudioManager.Instance.CustomPlayMusic("EVMEVANJP_Music_IG_Music", true);
+        AudioManager.Instance.CustomPlayMusic(GameConstants.IN_GAME_MUSIC_PATH, true);
     }
 
     public override void CloseView(Dictionary<string, object> parameters)
     {
         if(m_PlaceLatestJewelry)
         {
-            parameters.Add("PlaceLatestJewelry", m_PlaceLatestJewelry);
+            parameters.Add(GameConstants.JEWELRY_BOX_PLACE_LATEST_JEWELRY_KEY, m_PlaceLatestJewelry);
         }
 
         base.CloseView(parameters);
