@@ -278,31 +278,31 @@ public class LockableItem : MonoBehaviour
         if (!m_UseTransparency)
             return;
 
-        GameObject GOtoFind = gameObject;
+        GameObject displayedItem = gameObject;
         if (gameObject.GetComponent<ScrollDataItem>() != null)
-            GOtoFind = gameObject.GetComponent<ScrollDataItem>().m_ToBeDisplayed;
-        var icons = GOtoFind.GetComponentsInChildren<Renderer>(true);
-        foreach (Renderer icon in icons)
+            displayedItem = gameObject.GetComponent<ScrollDataItem>().m_ToBeDisplayed;
+        var itemRenderers = displayedItem.GetComponentsInChildren<Renderer>(true);
+        foreach (Renderer itemRenderer in itemRenderers)
         {
-            if (icon.material != null && !icon.gameObject.IsIconPrefab() && icon != m_ButtonRenderer)
+            if (itemRenderer.material != null && !itemRenderer.gameObject.IsIconPrefab() && itemRenderer != m_ButtonRenderer)
             {
-                icon.material.SetColor("_Color", new Color(1.0f, 1.0f, 1.0f, alpha));
+                itemRenderer.material.SetColor("_Color", new Color(1.0f, 1.0f, 1.0f, alpha));
             }
         }
     }
 
     private void SetShaderAndColour(Shader shader, Color color)
     {
-        GameObject GOtoFind = gameObject;
+        GameObject displayedItem = gameObject;
         if (gameObject.GetComponent<ScrollDataItem>() != null)
-            GOtoFind = gameObject.GetComponent<ScrollDataItem>().m_ToBeDisplayed;
-        var icons = GOtoFind.GetComponentsInChildren<Renderer>(true);
-        foreach (Renderer icon in icons)
+            displayedItem = gameObject.GetComponent<ScrollDataItem>().m_ToBeDisplayed;
+        var itemRenderers = displayedItem.GetComponentsInChildren<Renderer>(true);
+        foreach (Renderer itemRenderer in itemRenderers)
         {
-            if (icon.material != null && !icon.gameObject.IsIconPrefab())
+            if (itemRenderer.material != null && !itemRenderer.gameObject.IsIconPrefab())
             {
-                icon.material.shader = m_SilhouetteShader;
-                icon.material.SetColor("_Color", m_UnrewardedSilhouetteColour);
+                itemRenderer.material.shader = m_SilhouetteShader;
+                itemRenderer.material.SetColor("_Color", m_UnrewardedSilhouetteColour);
             }
         }
     }

@@ -435,12 +435,12 @@ public class Necklace : Subject
 	{
         if (bead.State != Bead.eBeadState.DRAGGING)
         {      
-		    Vector3 beadPosition = (Vector3)GetChainPosition( ratio );
+		    Vector3 beadPosition = GetChainPosition( ratio );
 		    beadPosition.z = m_Chain.transform.position.z + BEAD_Z_DEPTH;
 		    bead.transform.position = beadPosition;
 		    
-		    Vector3 up = (Vector3)( (GetChainPosition( ratio + .01f ) - GetChainPosition( ratio - .01f ) ).normalized );
-		    bead.transform.up = new Vector3( -up.y, up.x, 0 );
+		    Vector3 chainDirection = ( GetChainPosition( ratio + .01f ) - GetChainPosition( ratio - .01f ) ).normalized;
+		    bead.transform.up = new Vector3( -chainDirection.y, chainDirection.x, 0 );
         }
 	}
 
@@ -535,7 +535,7 @@ public class Necklace : Subject
 	/// <param name="ratio">A float value indicating the desired ratio on the chain's bezier (from 0 to 1).</param>
 	private Vector2 GetChainPosition( float ratio )
 	{
-		return (Vector2)m_Chain.m_Bezier.PositionOnBezier( ratio );
+		return m_Chain.m_Bezier.PositionOnBezier( ratio );
 	}
 	
 	private float GetChainLength()
