@@ -47,18 +47,18 @@ public class JewelryScrollDataCellItem : Observer
 			float realRatioX = collider.bounds.size.x;
 			float realRatioY = collider.bounds.size.y;
 			
-			float aux = newRatioX - realRatioX;
-			if(Mathf.Sign(aux)>0)
+			float excess = newRatioX - realRatioX;
+			if(Mathf.Sign(excess)>0)
 			{
-				newRatioY -= ((aux*newRatioY)/newRatioX);
-				newRatioX -= aux;
+				newRatioY -= ((excess*newRatioY)/newRatioX);
+				newRatioX -= excess;
 			}
 			
-			aux = newRatioY - realRatioY;
-			if(Mathf.Sign(aux)>0)
+			excess = newRatioY - realRatioY;
+			if(Mathf.Sign(excess)>0)
 			{
-				newRatioX -= ((aux*newRatioX)/newRatioY);
-				newRatioY -= aux;
+				newRatioX -= ((excess*newRatioX)/newRatioY);
+				newRatioY -= excess;
 			}
 			
 			Vector3 newScale = new Vector3(newRatioX, newRatioY, 1);

@@ -133,8 +133,7 @@ public class MainMenuRewardItem : MonoBehaviour
     
     private GameObject LoadRewardPrefab(string rewardID)
     {
-        GameObject resource = Resources.Load(GameConstants.REWARD_ITEM_PREFAB_PATH + rewardID) as GameObject;
-        return resource;
+        return Resources.Load(GameConstants.REWARD_ITEM_PREFAB_PATH + rewardID) as GameObject;
     }
 
     private IEnumerator PlayEndAnimation()

@@ -351,7 +351,6 @@ public class MainMenuView : View
     {
         var cultureInfo = new System.Globalization.CultureInfo("en");
         var textInfo = cultureInfo.TextInfo;
-        var result = textInfo.ToTitleCase(text.ToLower());
-        return result;
+        return textInfo.ToTitleCase(text.ToLower());
     }
 }
